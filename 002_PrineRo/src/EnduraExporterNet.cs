@@ -1,0 +1,72 @@
+/*
+ * Wraps one native exporter pointer. The constructor allocates it, StopExport, PollStatus and
+ * GetErrorCode forward their calls to it, and Dispose releases it through DeleteExporter.
+ */
+using System;
+using System.Runtime.InteropServices;
+
+namespace PrineRo
+{
+    public unsafe class EnduraExporterNet : IDisposable
+    {
+        /// <summary>
+        /// This class owns the native instance. The pointer becomes null once the instance is
+        /// deleted.
+        /// </summary>
+        private EnduraExporter* m_pEnduraExporter;
+
+        public EnduraExporterNet()
+        {
+            m_pEnduraExporter = EnduraExporter.New();
+        }
+
+        private unsafe void DeleteExporter()
+        {
+            if (m_pEnduraExporter != null)
+            {
+                EnduraExporter.Delete(m_pEnduraExporter);
+                // Clearing the pointer makes a repeated Dispose call skip Delete instead of
+                // releasing the instance twice.
+                m_pEnduraExporter = null;
+            }
+        }
+
+        /// <summary>
+        /// Marshals the result as a one-byte bool.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool StopExport()
+        {
+            bool ret = m_pEnduraExporter->StopExport();
+            return ret;
+        }
+
+        public int PollStatus(int timeout)
+        {
+            int ret = m_pEnduraExporter->PollStatus(timeout);
+            return ret;
+        }
+
+        public int GetErrorCode()
+        {
+            int ret = m_pEnduraExporter->GetErrorCode();
+            return ret;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool executeActions)
+        {
+            // The native instance is released only when executeActions is true, which the public
+            // Dispose passes.
+            if (executeActions)
+            {
+                DeleteExporter();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+namespace Dranetia.Mpf
+{
+    public class Template : Wrapper
+    {
+        protected unsafe NativeTemplate* _template;
+
+        public unsafe Template()
+        {
+            NativeTemplate* holder = (NativeTemplate*)Module1.@new(4u);
+            _template = holder != null ? Module1.InitTemplatePtrHolder(holder, null, 0) : null;
+        }
+
+        private void DisposeCore()
+        {
+            Release();
+        }
+
+        private void FinalizeCore()
+        {
+            Release();
+        }
+
+        protected override void Dispose(bool e)
+        {
+            try
+            {
+                if (e)
+                    DisposeCore();
+                else
+                    FinalizeCore();
+            }
+            finally
+            {
+                base.Dispose(e);
+            }
+        }
+    }
+}
