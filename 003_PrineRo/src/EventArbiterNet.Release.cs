@@ -1,0 +1,24 @@
+/*
+ * Releases the native arbiter and agent, each only when it was made, and clears the pointers.
+ */
+namespace PrineRo
+{
+	public partial class EventArbiterNet
+	{
+		unsafe void en()
+		{
+			if (m_pEventArbiter != null)
+			{
+				EventArbiter.Delete(m_pEventArbiter);
+				m_pEventArbiter = null;
+			}
+			if (m_pNativeEventAgent != null)
+			{
+				NativeEventAgent.Destruct(m_pNativeEventAgent);
+				NativeModule.Delete((void*)m_pNativeEventAgent);
+				m_pNativeEventAgent = null;
+			}
+			m_pAgentNet = null;
+		}
+	}
+}

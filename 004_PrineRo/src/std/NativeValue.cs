@@ -1,0 +1,20 @@
+/*
+ * The two native value structs: a copy construction copies the value's bytes.
+ */
+namespace std {
+    internal unsafe partial struct NativeValueA {
+        private System.IntPtr m_value;
+
+        public static void CopyConstruct(NativeValueA* t, NativeValueA* @as) {
+            *t = *@as;
+        }
+    }
+
+    internal unsafe partial struct NativeValueB {
+        private System.IntPtr m_value;
+
+        public static void CopyConstruct(NativeValueB* t, NativeValueB* @as) {
+            *t = *@as;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+#!/usr/bin/env bash
+# Builds the whole solution and runs every test under Mono (and Xvfb, for WinForms).
+set -euo pipefail
+cd "$(dirname "$0")"
+dotnet build PelcoVideo.slnx -nologo -v q
+export MONO_IOMAP=all
+xvfb-run -a mono "$HOME/.nuget/packages/nunit.consolerunner/3.16.3/tools/nunit3-console.exe" \
+  tests/PelcoVideo.Tests/bin/Debug/net48/PelcoVideo.Tests.dll --noresult
