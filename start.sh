@@ -9,3 +9,4 @@ system=$!
 trap 'kill $system' EXIT
 sleep 2
 mono examples/PrineRoExample/bin/Debug/net48/PrineRoExample.exe "$@"
+mono examples/ExampleHost/bin/Debug/net48/ExampleHost.exe "$@"

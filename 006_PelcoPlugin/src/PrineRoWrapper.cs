@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PrineRo;
 using System.Windows.Forms;
-using PelcoVideo;
+using static PelcoPlugin.PelcoVideo;
 using System.Net;
 using System.Net.Sockets;
 using System.IO;

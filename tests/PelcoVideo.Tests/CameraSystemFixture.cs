@@ -5,7 +5,7 @@ using System.Text;
 using CameraSystem;
 using NUnit.Framework;
 
-namespace PelcoVideo.Tests
+namespace PelcoPlugin.Tests
 {
     /// <summary>
     /// Starts the stand-in camera system on loopback once for all tests, from its shipped file.

@@ -4,7 +4,7 @@ using System.Threading;
 using NUnit.Framework;
 using PrineRo;
 
-namespace PelcoVideo.Tests
+namespace PelcoPlugin.Tests
 {
     public class PrineRoTests
     {

@@ -1,7 +1,6 @@
 using PelcoPlugin.Models;
 using System.Threading;
 
-using QuadavoPlugInSupport;
 
 using Timer = System.Threading.Timer;
 

@@ -10,7 +10,6 @@ using PrineRo;
 using PelcoPlugin.Models;
 using PluginSupport.Commands;
 using System.Windows.Input;
-using PluginSupport.Media;
 using PluginSupport.ViewModels;
 using PelcoPlugin.Helpers;
 

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Xml.Linq;
 using SWF = System.Windows.Forms;
 using Pelco = PluginSupport;
-using PelcoPlugin.Interface;
 using PluginSupport.Commands;
 using PluginSupport.ViewModels;
 using PelcoPlugin.Enums;
@@ -312,7 +311,7 @@ namespace PelcoPlugin.UI.ViewModels
                 //Call Api to test
                 ResultCode result =  _pAPIWrapper.TestLogin(_model.HostOrIP, UInt16.Parse(_model.Port), _model.UserName, _model.Password);
 
-                if (result == ResultCode.Success)
+                if (result == ResultCode.ResultCode_Success)
                 {
                     TestResult = "Connected Successfully";
                 }

@@ -4,7 +4,6 @@ using System.IO;
 using SWF = System.Windows.Forms;
 using PelcoPlugin.Enums;
 using PelcoPlugin.Helpers;
-using PelcoPlugin.Interface;
 using PelcoPlugin.UI.Commands;
 using PelcoPlugin.UI.ViewModels.VideoStrategies;
 using PluginSupport.ViewModels;

@@ -9,8 +9,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using PelcoPlugin.Helpers;
 using PelcoPlugin.Models;
-using PelcoPlugin.UI.Behaviors;
-using PelcoPlugin.UI.ViewModels.MBF;
 using PluginSupport;
 
 namespace PelcoPlugin.UI.ViewModels.VideoStrategies

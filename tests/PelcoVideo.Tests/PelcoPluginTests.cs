@@ -1,0 +1,56 @@
+using System.Linq;
+using System.Xml.Linq;
+using NUnit.Framework;
+using PelcoPlugin.Models;
+using PelcoPlugin.Properties;
+
+namespace PelcoPlugin.Tests
+{
+    public class PelcoPluginTests
+    {
+        public static XDocument ServerXml(string password = "admin")
+        {
+            return new ServerModel { HostOrIP = CameraSystemFixture.Host, Port = CameraSystemFixture.ManagerPort.ToString(), UserName = "admin", Password = password }.ToXmlDocument();
+        }
+
+        /// <summary>
+        /// The camera XML of a discovered camera, as the host keeps it.
+        /// </summary>
+        public static XDocument CameraXml(string name)
+        {
+            XDocument nodes = new PelcoVideo(null, null).DiscoverDescendents(ServerXml());
+            XElement node = nodes.Descendants("node").Single(n => (string)n.Element("name") == name);
+            return new XDocument(node.Element("configuration").Element(CameraModel.XML_ROOT));
+        }
+
+        [Test]
+        public void DiscoveryThroughPelcoVideoListsEveryCameraWithItsAddressAndChannel()
+        {
+            XDocument nodes = new PelcoVideo(null, null).DiscoverDescendents(ServerXml());
+            XElement[] cameras = nodes.Root.Element("node").Element("children").Elements("node").ToArray();
+            Assert.That(cameras.Select(c => (string)c.Element("name")), Is.EquivalentTo(new[] { "Lobby Camera", "Loading Dock", "Yard" }));
+            CameraModel yard = CameraModel.Parse(cameras.Single(c => (string)c.Element("name") == "Yard").Element("configuration").Element(CameraModel.XML_ROOT));
+            Assert.That(new[] { yard.CameraIpAddress, yard.CameraPort, yard.CameraChannel, yard.CameraUID }, Is.EqualTo(new[] { "127.0.0.1", "49203", "3", "uuid:cam-yard" }));
+            Assert.That(yard.Server.Port, Is.EqualTo("60001"));
+        }
+
+        [Test]
+        public void DiscoveryWithAWrongPasswordGivesNoCameras()
+        {
+            XDocument nodes = new PrineRoWrapper().DiscoverDescendents(ServerModel.Parse(ServerXml("wrong").Root));
+            Assert.That(nodes.Root.Element("node").Element("children"), Is.Null);
+        }
+
+        [Test]
+        public void ReplayOffsetsComeFromTheResourceForTheCamera()
+        {
+            CameraModel camera = new CameraModel();
+            var offsets = ReplayOffset.Enumerate(camera);
+            Assert.That(offsets.Select(o => o.Offset), Is.EqualTo(new[] { 30, 60, 300, 900, 3600 }));
+            Assert.That(offsets[1].Label, Is.EqualTo("1 minute ago"));
+            Assert.That(offsets.All(o => o.Camera == camera), Is.True);
+            Assert.That(Resources.Pause.Width, Is.EqualTo(48));
+            Assert.That(Resources.arrowUp.Length, Is.GreaterThan(0));
+        }
+    }
+}
