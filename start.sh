@@ -8,5 +8,6 @@ mono stubs/CameraSystem/bin/Debug/net48/CameraSystem.exe &
 system=$!
 trap 'kill $system' EXIT
 sleep 2
+mono examples/MpfExample/bin/Debug/net48/MpfExample.exe
 mono examples/PrineRoExample/bin/Debug/net48/PrineRoExample.exe "$@"
 mono examples/ExampleHost/bin/Debug/net48/ExampleHost.exe "$@"

@@ -42,7 +42,7 @@ internal partial class Module1 {
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void* _getFiberPtrId();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_amsg_exit")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void _amsg_exit(int p0);
@@ -51,272 +51,272 @@ internal partial class Module1 {
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void __security_init_cookie();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="Sleep")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void Sleep(uint p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcm90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="ThrowModuleLoadException")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void ThrowModuleLoadException(string p0, global::System.Exception p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcm90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="ThrowModuleLoadException")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void ThrowModuleLoadException(string p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcm90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="TerminateModuleLoad")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void TerminateModuleLoad();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcm90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="ThrowNestedModuleLoadException")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void ThrowNestedModuleLoadException(global::System.Exception p0, global::System.Exception p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcm90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="RegisterModuleUninitializer")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void RegisterModuleUninitializer(global::System.EventHandler p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_cexit")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void _cexit();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("libstdc++.so.6", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_ZSt9terminatev")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void terminate();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="DecrementFacetRef")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe Native.locale.facet* DecrementFacetRef(Native.locale.facet* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="AssignBuffer")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe Native.NativeBuffer* AssignBuffer(Native.NativeBuffer* p0, Native.NativeBuffer* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="DestroyBuffer")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void DestroyBuffer(Native.NativeBuffer* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetBufferChars")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe sbyte* GetBufferChars(Native.NativeBuffer* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
-    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe void* @new(uint p0);
+    // operator new: the allocation stand-in hands out zeroed blocks of at least pointer size.
+    public static unsafe void* @new(uint p0) {
+        return NativeHeap.Allocate(p0);
+    }
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="??3@YAXPAX@Z")]
-    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
-    [global::System.Security.SuppressUnmanagedCodeSecurity()]
-    public static extern unsafe void delete(void* p0);
+    // operator delete: frees what the allocation stand-in handed out.
+    public static unsafe void delete(void* p0) {
+        NativeHeap.Free(p0);
+    }
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("libc", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="free")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void DeleteArray(void* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="EnterLockit")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void EnterLockit(int p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="LeaveLockit")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void LeaveLockit(int p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="CopyException")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe Native.exception* CopyException(Native.exception* p0, Native.exception* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="DestroyException")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void DestroyException(Native.exception* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("libc", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="abort")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void abort();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_encode_pointer")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void* _encode_pointer(void* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_decode_pointer")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void* _decode_pointer(void* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_encoded_null")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void* _encoded_null();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__FrameUnwindFilter")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetBufferLength")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe uint GetBufferLength(Native.NativeBuffer* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="AssignCopyOnly")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe Native.NativeCopyOnly* AssignCopyOnly(Native.NativeCopyOnly* p0, Native.NativeCopyOnly* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxQueryExceptionSize")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern int __CxxQueryExceptionSize();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxDetectRethrow")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int __CxxDetectRethrow(void* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxUnregisterExceptionObject")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void __CxxUnregisterExceptionObject(void* p0, int p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxExceptionFilter")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int __CxxExceptionFilter(void* p0, void* p1, int p2, void* p3);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="MultiByteToWideChar")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int MultiByteToWideChar(uint p0, uint p1, sbyte* p2, int p3, char* p4, int p5);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="WideCharToMultiByte")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int WideCharToMultiByte(uint p0, uint p1, char* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="__CxxRegisterExceptionObject")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int __CxxRegisterExceptionObject(void* p0, void* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("libc", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="malloc")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void* AllocateMemory(uint p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetExceptionWhat")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe sbyte* GetExceptionWhat(Native.exception* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="??4ae@std@@QAEAAV01@PBD@Z")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="??4ae@std@@QAEAAV01@PBD@Z")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe Native.NativeBuffer* AssignBuffer(Native.NativeBuffer* p0, sbyte* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdCore.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="ConstructUuid")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe PD_CORE.PdUuid* ConstructUuid(PD_CORE.PdUuid* p0, sbyte* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdCore.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="DestroyUuid")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void DestroyUuid(PD_CORE.PdUuid* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="??BPdUuid@PD_CORE@@QAEPAU_PD_UUID@@XZ")]
+    [global::System.Runtime.InteropServices.DllImport("PdCore.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="??BPdUuid@PD_CORE@@QAEPAU_PD_UUID@@XZ")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe _PD_UUID* GetUuidPointer(PD_CORE.PdUuid* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("libc", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="strlen")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe uint strlen(sbyte* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="AssignBuffer")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe Native.NativeBuffer* AssignBuffer(Native.NativeBuffer* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetBufferCharAt")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe sbyte* GetBufferCharAt(Native.NativeBuffer* p0, uint p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcp90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="ResizeBuffer")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe void ResizeBuffer(Native.NativeBuffer* p0, uint p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("kernel32.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.StdCall, EntryPoint="LoadLibraryW")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe HINSTANCE__* LoadLibraryW(char* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("msvcr90.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.Cdecl, EntryPoint="_purecall")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern int _purecall();
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdCore.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="ConstructUuid")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe PD_CORE.PdUuid* ConstructUuid(PD_CORE.PdUuid* p0, _PD_UUID* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdCore.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="CompareUuid")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int CompareUuid(PD_CORE.PdUuid* p0, _PD_UUID* p1);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdBase.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetPdExceptionMessage")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe sbyte* GetPdExceptionMessage(PD_BASE.PdException* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdBase.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetPdExceptionCode")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int GetPdExceptionCode(PD_BASE.PdException* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdBase.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetPdExceptionLine")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe int GetPdExceptionLine(PD_BASE.PdException* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdBase.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetPdExceptionFile")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe sbyte* GetPdExceptionFile(PD_BASE.PdException* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdBase.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="GetPdExceptionFunction")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe sbyte* GetPdExceptionFunction(PD_BASE.PdException* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdBase.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="CopyPdException")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe PD_BASE.PdException* CopyPdException(PD_BASE.PdException* p0);
     
-    [global::System.Runtime.InteropServices.DllImport("", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="")]
+    [global::System.Runtime.InteropServices.DllImport("PdCore.dll", SetLastError=true, CallingConvention=global::System.Runtime.InteropServices.CallingConvention.ThisCall, EntryPoint="UuidToString")]
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
     [global::System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern unsafe Native.NativeBuffer* UuidToString(PD_CORE.PdUuid* p0, Native.NativeBuffer* p1);

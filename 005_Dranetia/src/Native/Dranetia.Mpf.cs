@@ -218,7 +218,7 @@ namespace msclr.interop
       }
    }
 
-   internal class NativeStringBuffer : context_node_base, IDisposable
+   internal partial class NativeStringBuffer : context_node_base, IDisposable
    {
       private unsafe sbyte* _ptr;
 
@@ -302,7 +302,7 @@ namespace msclr.interop
       }
    }
 
-   internal class MediaTypeBuffer : context_node_base, IDisposable
+   internal partial class MediaTypeBuffer : context_node_base, IDisposable
    {
       private unsafe MPF._MEDIA_TYPE* toPtr;
       private readonly marshal_context context;

@@ -113,7 +113,7 @@ namespace Dranetia.Mpf
         }
     }
 
-    public abstract class Wrapper : IDisposable
+    public abstract partial class Wrapper : IDisposable
     {
         public Wrapper()
         {
@@ -124,14 +124,15 @@ namespace Dranetia.Mpf
         }
 
         /// <summary>
-        /// Release does not dispose the object; it only asks subclasses to drop their native
-        /// pointers through OnRelease.
+        /// Release does not dispose the object; it asks subclasses to drop what they hold through
+        /// OnRelease, and then frees this wrapper's native holder.
         /// </summary>
         public virtual void Release()
         {
             // OnRelease is 'virtual' and gets called to let any
             // subclasses know they're req'd to release pointers.
             OnRelease();
+            ReleasePointer();
         }
 
         protected virtual void OnRelease()

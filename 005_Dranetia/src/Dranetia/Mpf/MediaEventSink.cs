@@ -2,7 +2,7 @@ using System;
 
 namespace Dranetia.Mpf
 {
-    public class MediaEventSink : Wrapper
+    public partial class MediaEventSink : Wrapper
     {
         // Event Handlers
 

@@ -9,8 +9,6 @@ using System.IO.Compression;
 using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using Dranetia.Mpf;
-using Dranetia.Mpf.Unmanaged;
-using Dranetia.Mpf.Unmanaged.SurveillSDK;
 using System.Runtime.CompilerServices;
 #pragma warning restore 108
 #nullable disable
@@ -23,6 +21,11 @@ public class MediaEventSinkProxy : IDisposable
 
     public MediaEventSinkProxy()
     {
+    }
+
+    public MediaEventSinkProxy(MediaEventSink sink)
+    {
+        _sink = sink;
     }
 
     #nullable disable

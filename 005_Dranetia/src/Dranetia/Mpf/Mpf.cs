@@ -16,7 +16,7 @@ namespace Dranetia.Mpf
 
    #region Device wrappers
 
-   public class Device : Wrapper
+   public partial class Device : Wrapper
    {
       protected unsafe NativeDevice* _device;
 
@@ -57,7 +57,7 @@ namespace Dranetia.Mpf
 
    #region Plugin wrappers
 
-   public class Plugin : Wrapper
+   public partial class Plugin : Wrapper
    {
       protected unsafe NativePlugin* _plugin;
 
@@ -97,7 +97,7 @@ namespace Dranetia.Mpf
 
    #region EventData wrappers
 
-   public class EventData : Wrapper
+   public partial class EventData : Wrapper
    {
       protected unsafe NativeEventData* _native;
 
@@ -137,7 +137,7 @@ namespace Dranetia.Mpf
 
    #region MediaObject wrappers
 
-   public class MediaObject : Wrapper
+   public partial class MediaObject : Wrapper
    {
       protected unsafe NativeMedia* _media;
       private ObjectParams _objectParams;
@@ -204,7 +204,7 @@ namespace Dranetia.Mpf
 
    #region MediaControl wrappers
 
-   public class MediaControl : Wrapper
+   public partial class MediaControl : Wrapper
    {
       protected unsafe NativeMediaControl*  _media;
 
@@ -245,12 +245,12 @@ namespace Dranetia.Mpf
 
    #region MediaEvent wrappers
 
-   public class EventConverter
+   public partial class EventConverter
    {
    }
 
 
-   public class MediaEvent : Wrapper 
+   public partial class MediaEvent : Wrapper 
    {
       protected unsafe NativeMediaEvent*  _native;
 
@@ -293,9 +293,9 @@ namespace Dranetia.Mpf
 
    public class FfmpegDecoder : MediaObject
    {
-      public static readonly string Name;
-      public static readonly string CodecParam;
-      public static readonly string IFrameOnlyParam;
+      public static readonly string Name = "Mpf_FfmpegDecoder";
+      public static readonly string CodecParam = "Codec";
+      public static readonly string IFrameOnlyParam = "IFrameOnly";
 
       protected override void Dispose(bool disposing)
       {
@@ -320,7 +320,7 @@ namespace Dranetia.Mpf
    #endregion
    #region Renderer wrappers
 
-   public class Renderer : Wrapper 
+   public partial class Renderer : Wrapper 
    {
       protected unsafe NativeRenderer*  _native;
 
@@ -361,7 +361,7 @@ namespace Dranetia.Mpf
 
    #region Framework wrappers
 
-   public sealed class Framework : Wrapper, IFactory
+   public sealed partial class Framework : Wrapper, IFactory
    {
       private string                _libraryName;
       private string                _pluginDirectory;
@@ -426,7 +426,7 @@ namespace Dranetia.Mpf
 
    #region Link wrappers
 
-   public class Link : Wrapper
+   public partial class Link : Wrapper
    {
       protected unsafe NativeLink* _link;
 

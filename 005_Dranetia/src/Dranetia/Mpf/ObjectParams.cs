@@ -1,6 +1,6 @@
 namespace Dranetia.Mpf
 {
-    public class ObjectParams : Wrapper
+    public partial class ObjectParams : Wrapper
     {
         public static uint TrueParamValue = 1;
         public static uint FalseParamValue = 0;

@@ -1,6 +1,6 @@
 namespace Dranetia.Mpf
 {
-    public class Pipeline : Wrapper
+    public partial class Pipeline : Wrapper
     {
         private MediaControl _mediaControl;
         private RtpReceiver _rtpReceiver;

@@ -1,6 +1,6 @@
 namespace Dranetia.Mpf
 {
-    public class SurfaceReader : Wrapper
+    public partial class SurfaceReader : Wrapper
     {
         protected unsafe NativeSurfaceReader* _surface;
 

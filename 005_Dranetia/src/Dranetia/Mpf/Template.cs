@@ -1,6 +1,6 @@
 namespace Dranetia.Mpf
 {
-    public class Template : Wrapper
+    public partial class Template : Wrapper
     {
         protected unsafe NativeTemplate* _template;
 
