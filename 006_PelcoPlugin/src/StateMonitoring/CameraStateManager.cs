@@ -53,12 +53,12 @@ namespace PelcoPlugin.StateMonitoring
 				public void StartPolling(string ip, string port, string smIp, string smPort)
 				{
 						SystemManagerWrapperNet systemManager = new SystemManagerWrapperNet();
-						systemManager.SetSMAddress("10.35.129.11", 60001);
+						systemManager.SetSMAddress(smIp, int.Parse(smPort));
 						systemManager.UserLogin("admin", "PASSWORD_PLACEHOLDER");
 
 						MyEventAgentNet eventAgent = null;
 
-						EventManagerNet eventManager = new EventManagerNet("172.22.15.23", "9716", eventAgent, false, smIp, smPort);		
+						EventManagerNet eventManager = new EventManagerNet(ip, port, eventAgent, false, smIp, smPort);		
 
 						eventManager.Start(31);
 						string sResponse = string.Empty;
