@@ -67,6 +67,7 @@ namespace CameraSystem
         readonly List<string> _fileEvents = new List<string>();
         readonly List<Subscriber> _subscribers = new List<Subscriber>();
         readonly List<TcpListener> _listeners = new List<TcpListener>();
+        readonly Dictionary<int, int> _requests = new Dictionary<int, int>();
         Device _manager;
         int _managerPort, _eventPort, _discoveryPort, _nextLogin, _nextSession;
         UdpClient _discovery;
@@ -101,7 +102,9 @@ namespace CameraSystem
                 ReadDevice(recorder, r);
                 foreach (XElement rec in r.Elements("recording"))
                 {
-                    recorder.Recordings.Add(new Recording { Camera = (string)rec.Attribute("camera"), Start = ParseTime((string)rec.Attribute("start")), End = ParseTime((string)rec.Attribute("end")) });
+                    // A recording without an end goes on: it is still recording now.
+                    string end = (string)rec.Attribute("end");
+                    recorder.Recordings.Add(new Recording { Camera = (string)rec.Attribute("camera"), Start = ParseTime((string)rec.Attribute("start")), End = end == null ? DateTime.MaxValue : ParseTime(end) });
                 }
             }
             foreach (XElement e in root.Elements("event"))
@@ -269,6 +272,10 @@ namespace CameraSystem
 
         string Handle(int port, string[] f)
         {
+            int count;
+            _requests.TryGetValue(port, out count);
+            if (f[0] == "COUNT") { return Ok(count.ToString()); }
+            _requests[port] = count + 1;
             if (port == _managerPort) { return HandleManager(f); }
             Device device = _devices.First(d => d.Port == port);
             switch (f[0])

@@ -97,8 +97,11 @@ namespace PrineRo {
             return Play(sSessionId, fSpeed);
         }
 
+        /// <summary>
+        /// Plays backwards at the speed's magnitude; PlayForward with a negative speed does the same.
+        /// </summary>
         public int PlayReverse(string sSessionId, float fSpeed) {
-            return Play(sSessionId, -fSpeed);
+            return Play(sSessionId, -Math.Abs(fSpeed));
         }
 
         public int Pause(string sSessionId) {

@@ -367,6 +367,14 @@ namespace PelcoPlugin.UI.ViewModels
 
                 _currentSpeed = PlaySpeed.Forward1X;
             }
+            else if (e.PropertyName == "IsVisible" && this.VideoControlViewModel.IsVisible)
+            {
+                // The session has started: the slider spans the replayed range and follows playback.
+                SliderTimeMinimum = 0;
+                SliderTimeMaximum = (this.VideoControlViewModel.CameraModel.ReplayEndTime - this.VideoControlViewModel.CameraModel.ReplayBeginTime).TotalSeconds;
+                _timerReplay.Start();
+                _timerSync.Start();
+            }
         }
 
         private void TimerReplay_Tick(object sender, EventArgs e)

@@ -263,6 +263,8 @@ namespace PelcoPlugin.UI.WinFormControls
             {
                 if (IsZoomKeyPressed())
                 {
+                    // IsZoomKeyPressed has just enabled the zoom mode, which DoZooming refuses.
+                    _controlZoomMode = ZoomMode.Disabled;
                     if (e.KeyCode == Keys.I)
                     {
                         DoZooming(1);
