@@ -11,4 +11,4 @@ trap 'kill $system' EXIT
 sleep 2
 mono examples/MpfExample/bin/Debug/net48/MpfExample.exe
 mono examples/PrineRoExample/bin/Debug/net48/PrineRoExample.exe "$@"
-mono examples/ExampleHost/bin/Debug/net48/ExampleHost.exe "$@"
+xvfb-run -a mono examples/ExampleHost/bin/Debug/net48/ExampleHost.exe "$@"

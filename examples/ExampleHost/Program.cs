@@ -7,6 +7,7 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using PelcoPlugin;
 using PelcoPlugin.Models;
@@ -16,7 +17,22 @@ namespace ExampleHost
 {
     static class Program
     {
+        /// <summary>
+        /// Runs the host's requests on a UI thread with a WinForms message loop, as a host does.
+        /// </summary>
+        [STAThread]
         static void Main(string[] args)
+        {
+            Form host = new Form { ShowInTaskbar = false, Opacity = 0 };
+            host.Load += (s, e) =>
+            {
+                RunHost(args);
+                host.Close();
+            };
+            Application.Run(host);
+        }
+
+        static void RunHost(string[] args)
         {
             string user = args.Length > 1 ? args[0] : "admin";
             string password = args.Length > 1 ? args[1] : "admin";
@@ -64,9 +80,54 @@ namespace ExampleHost
                 Console.WriteLine("Saved pre-record {0} s, post-record {1} s", saved.PreRecordTime.Value, saved.PostRecordTime.Value);
             }
 
+            Console.WriteLine("== Live video, PTZ and presets");
+            Console.WriteLine("(the host would show LiveVideoView, whose VideoControlView and VideoPictureBox start the picture and turn mouse and keys into these commands: WPF, not shown under Mono)");
+            using (LiveVideoViewModel live = plugin.CreateLiveVideoViewModel(CameraXml(nodes, "Yard")))
+            {
+                VideoControlViewModel video = live.VideoControlViewModel;
+                video.PlayVideo(IntPtr.Zero);
+                WaitFor(() => video.Initialized);
+                Console.WriteLine("Yard: live session {0}, {1}x{2}, PTZ: {3}", video.SessionID, video.VideoWidth, video.VideoHeight, video.IsPTZEnabled);
+                video.LiveVideoCommands.MoveCommand.Execute(new System.Windows.Point(10, -5));
+                Thread.Sleep(500);
+                video.LiveVideoCommands.StopMovingCommand.Execute(null);
+                video.LiveVideoCommands.ZoomCommand.Execute(250);
+                Thread.Sleep(500);
+                Console.WriteLine("Moved (pan 10, tilt -5) for half a second, then zoomed in for 250 ms");
+                new ModifyPresetViewModel(video).SetPresetCommand.Execute(3m);
+                Thread.Sleep(300);
+                Console.WriteLine("Preset 3 stored; going back to it: {0}; to preset 9, never stored: {1}", video.PtzWrapper.GotoPreset(3), video.PtzWrapper.GotoPreset(9));
+            }
+
+            Console.WriteLine("== Replay");
+            Console.WriteLine("(the host would show ReplayVideoView with its buttons and time slider: WPF, not shown under Mono)");
+            DateTime begin = new DateTime(2026, 12, 1, 8, 30, 0);
+            using (ReplayVideoViewModel replay = plugin.CreateReplayVideoViewModel(lobby, begin, begin.AddMinutes(30)))
+            {
+                VideoControlViewModel video = replay.VideoControlViewModel;
+                video.PlayVideo(IntPtr.Zero);
+                WaitFor(() => video.Initialized);
+                Console.WriteLine("Lobby from {0:t}: session {1} on recorder {2}, slider 0 to {3} s", begin, video.SessionID, video.CameraModel.Server.NetworkVideoRecorderName, replay.SliderTimeMaximum);
+                WaitFor(() => replay.SliderTimeValue > 0);
+                Console.WriteLine("The slider follows playback: {0} s", replay.SliderTimeValue);
+                replay.Forward2XCommand.Execute(null);
+                replay.Forward2XCommand.Execute(null);
+                Console.WriteLine("Forward 2X twice: buttons now say {0} and {1}", replay.F1XToolTip, replay.F2XToolTip);
+                replay.Reverse2XCommand.Execute(null);
+                Console.WriteLine("Reverse 2X: buttons now say {0} and {1}", replay.R1XToolTip, replay.R2XToolTip);
+            }
+            DateTime before = new DateTime(2026, 11, 30, 8, 0, 0);
+            using (ReplayVideoViewModel replay = plugin.CreateReplayVideoViewModel(lobby, before, before.AddHours(1)))
+            {
+                replay.VideoControlViewModel.PlayVideo(IntPtr.Zero);
+                WaitFor(() => replay.VideoControlViewModel.Initialized);
+                Console.WriteLine("Lobby from {0:g}: {1}", before, replay.VideoControlViewModel.ProgressMessage);
+            }
+
             Console.WriteLine("== Camera state monitoring (events printed by the plug-in)");
             plugin.StartStateMonitoring(serverXml);
-            Thread.Sleep(1500);
+            DateTime until = DateTime.Now.AddSeconds(1.5);
+            WaitFor(() => DateTime.Now > until);
             plugin.StopStateMonitoring();
             Console.WriteLine("Monitoring stopped");
         }
@@ -81,6 +142,7 @@ namespace ExampleHost
         {
             for (int i = 0; i < 200 && !condition(); i++)
             {
+                Application.DoEvents();
                 Thread.Sleep(50);
             }
         }
