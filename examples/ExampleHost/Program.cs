@@ -10,6 +10,8 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using PelcoPlugin;
+using PelcoPlugin.Actions;
+using PelcoPlugin.Licensing;
 using PelcoPlugin.Models;
 using PelcoPlugin.UI.ViewModels;
 
@@ -122,6 +124,56 @@ namespace ExampleHost
                 replay.VideoControlViewModel.PlayVideo(IntPtr.Zero);
                 WaitFor(() => replay.VideoControlViewModel.Initialized);
                 Console.WriteLine("Lobby from {0:g}: {1}", before, replay.VideoControlViewModel.ProgressMessage);
+            }
+
+            Console.WriteLine("== Rule actions");
+            Console.WriteLine("(the host would show GotoPresetConfig and DisplayVideoClipConfig to edit them: WPF, not shown under Mono)");
+            GotoPresetConfigViewModel editor = plugin.CreateGotoPresetConfigViewModel(null, lobby);
+            editor.PresetId = 1;
+            WaitFor(() => !editor.IsConnectionProgress);
+            Console.WriteLine("Goto-preset editor: camera has PTZ: {0}; action XML: {1}", editor.IsPtzCamera, editor.ToXml.Root.ToString(SaveOptions.DisableFormatting));
+            plugin.RunAction(editor.ToXml.ToString(), lobby);
+            Console.WriteLine("Ran it: the lobby camera went to preset 1");
+            DateTime retrieval = new DateTime(2026, 12, 1, 9, 0, 0, DateTimeKind.Utc);
+            string clipXml = new DisplayVideoClipAction(retrieval, 30, 60).ToXml().ToString();
+            Console.WriteLine("Display-clip action: {0}", XElement.Parse(clipXml).ToString(SaveOptions.DisableFormatting));
+            using (ReplayVideoViewModel clip = plugin.RunAction(clipXml, lobby))
+            {
+                clip.VideoControlViewModel.PlayVideo(IntPtr.Zero);
+                WaitFor(() => clip.VideoControlViewModel.Initialized);
+                Console.WriteLine("Ran it: replay of {0:T} to {1:T}, session {2}", clip.VideoControlViewModel.CameraModel.ReplayBeginTime, clip.VideoControlViewModel.CameraModel.ReplayEndTime, clip.VideoControlViewModel.SessionID);
+            }
+
+            Console.WriteLine("== Create a video clip (post-record time 2 s)");
+            CameraModel dock = CameraModel.Parse(CameraXml(nodes, "Loading Dock"));
+            dock.PostRecordTime.Value = 2;
+            DateTime started = DateTime.Now;
+            plugin.CreateVideoClip(dock.ToXmlDocument());
+            Console.WriteLine("Recorded manually on the recorder for {0:F1} s", (DateTime.Now - started).TotalSeconds);
+
+            Console.WriteLine("== Licence dialog");
+            using (LicenseActivationMainForm licence = plugin.CreateLicenseDialog())
+            {
+                Console.WriteLine("Trial: {0}, days left: {1}", licence.IsInTrialMode, licence.TrialPeriod);
+                System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 200 };
+                closer.Tick += (s, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f != licence).ToArray())
+                    {
+                        Console.WriteLine("{0} opened: {1}", dialog.Text, string.Join(" ", dialog.Controls.Cast<Control>().Select(c => c.Text)));
+                        dialog.Close();
+                    }
+                };
+                licence.Shown += (s, e) =>
+                {
+                    closer.Start();
+                    ((RadioButton)licence.Controls.Find("radioButtonManual", true)[0]).Checked = true;
+                    ((Button)licence.Controls.Find("btnActivateTrialVersion", true)[0]).PerformClick();
+                    Console.WriteLine("After Activate the licence dialog is still open: {0}", licence.Visible);
+                    closer.Stop();
+                    licence.Close();
+                };
+                licence.ShowDialog();
             }
 
             Console.WriteLine("== Camera state monitoring (events printed by the plug-in)");

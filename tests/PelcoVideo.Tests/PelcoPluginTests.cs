@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Xml.Linq;
 using NUnit.Framework;
@@ -39,6 +40,20 @@ namespace PelcoPlugin.Tests
         {
             XDocument nodes = new PrineRoWrapper().DiscoverDescendents(ServerModel.Parse(ServerXml("wrong").Root));
             Assert.That(nodes.Root.Element("node").Element("children"), Is.Null);
+        }
+
+        [Test]
+        public void TheLogWritesInfoWithArgumentsErrorsWithTheirExceptionAndTypedMessages()
+        {
+            string marker = Guid.NewGuid().ToString("N");
+            PelcoVideo.Log.Info("info {0} {1}", marker, 7);
+            PelcoVideo.WriteToLog(new InvalidOperationException("boom " + marker));
+            PelcoVideo.WriteToLog("debug " + marker, PelcoPlugin.Enums.LogTypes.Debug);
+            NLog.LogManager.Flush();
+            string log = System.IO.File.ReadAllText(System.IO.Path.Combine(TestContext.CurrentContext.TestDirectory, "PelcoPlugin.log"));
+            StringAssert.Contains("INFO info " + marker + " 7", log);
+            StringAssert.Contains("ERROR boom " + marker + " System.InvalidOperationException: boom " + marker, log);
+            StringAssert.Contains("DEBUG debug " + marker, log);
         }
 
         [Test]
