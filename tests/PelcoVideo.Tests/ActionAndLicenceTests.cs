@@ -36,9 +36,7 @@ namespace PelcoPlugin.Tests
             foreach (string camera in new[] { "Yard", "Loading Dock" })
             {
                 GotoPresetConfigViewModel editor = plugin.CreateGotoPresetConfigViewModel(GotoPresetAction.GeneratePresetActionXml(6).ToString(), PelcoPluginTests.CameraXml(camera));
-                ManualResetEvent done = new ManualResetEvent(false);
-                editor.PropertyChanged += (s, e) => { if (e.PropertyName == "IsNotPtzCamera") { done.Set(); } };
-                Assert.That(done.WaitOne(10000), Is.True);
+                for (int i = 0; i < 500 && editor.IsConnectionProgress; i++) { Thread.Sleep(20); }
                 Assert.That(new[] { editor.IsConnectionProgress, editor.IsPtzCamera, editor.IsNotPtzCamera }, Is.EqualTo(new[] { false, camera == "Yard", camera != "Yard" }));
                 Assert.That(editor.PresetId, Is.EqualTo(6m));
             }

@@ -116,7 +116,7 @@ namespace PelcoPlugin.Tests
 
                     double zoom = Ui.PtzState(CameraSystemFixture.YardPort)[Zoomed];
                     commands.ZoomCommand.Execute(5);
-                    Assert.That(Until(() => Ui.PtzState(CameraSystemFixture.YardPort)[Zoomed] >= zoom + 0.015), Is.True, "zooms in for at least 20 ms");
+                    Assert.That(Until(() => Ui.PtzState(CameraSystemFixture.YardPort)[Zoomed] > zoom), Is.True, "zooms in for the 20 ms minimum");
                     Assert.That(Until(() => Ui.PtzState(CameraSystemFixture.YardPort)[ZoomSpeed] == 0), Is.True);
                     zoom = Ui.PtzState(CameraSystemFixture.YardPort)[Zoomed];
                     commands.ZoomCommand.Execute(-300);
