@@ -1,7 +1,7 @@
 /*
  * STAND-IN for the licence-file engine, which is not here. It never reads a key: the plug-in stays
- * in its trial, whose days are counted from the day the licence file was written (30 days; a
- * missing file starts a new trial). No file, setting or date activates it.
+ * in its trial, whose days are counted from the day the licence file was written (30 days at most;
+ * a missing file starts a new trial). No file, setting or date activates it or lengthens it.
  */
 using System;
 using System.IO;
@@ -23,7 +23,8 @@ namespace PelcoPlugin.Licensing
             IsDemo = true;
             FloatingUsersAllowed = 0;
             DateTime started = File.Exists(licenseFilePath) ? File.GetLastWriteTime(licenseFilePath).Date : DateTime.Today;
-            DaysLeft = Math.Max(0, TrialDays - (int)(DateTime.Today - started).TotalDays);
+            // A file dated in the future gives no more than the trial's days.
+            DaysLeft = Math.Min(TrialDays, Math.Max(0, TrialDays - (int)(DateTime.Today - started).TotalDays));
         }
     }
 }

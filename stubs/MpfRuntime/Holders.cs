@@ -1,6 +1,7 @@
 /*
- * Holders of one native interface pointer each, and the native media event sink, which keeps a
- * handle of its managed proxy after its interface pointer and a reference count after that.
+ * STAND-IN for the native runtime's interface pointer holders (smart pointers) that the glue names:
+ * each holds one interface pointer, with the 32-bit size the glue assumes; the glue's Attach and
+ * Release members fill and empty them.
  */
 using System.Runtime.InteropServices;
 
@@ -39,9 +40,3 @@ public struct NativeEventData { }
 
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 public struct NativeQuartz { }
-
-namespace Dranetia.Mpf
-{
-    [StructLayout(LayoutKind.Sequential, Size = 12)]
-    public struct NativeMediaEventSink { }
-}
