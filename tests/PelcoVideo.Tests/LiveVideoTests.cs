@@ -47,6 +47,13 @@ namespace PelcoPlugin.Tests
             return condition();
         }
 
+        static LiveVideoViewModel PlayLive(string camera)
+        {
+            LiveVideoViewModel live = new LiveVideoViewModel(CameraModel.Parse(PelcoPluginTests.CameraXml(camera)), PortManager.Instance);
+            Ui.Play(live.VideoControlViewModel);
+            return live;
+        }
+
         [Test]
         public void LiveVideoStartsASessionWithTheCameraSizeOverlayAndPtz()
         {
@@ -97,10 +104,9 @@ namespace PelcoPlugin.Tests
         {
             Ui.Run(form =>
             {
-                using (LiveVideoViewModel live = new LiveVideoViewModel(CameraModel.Parse(PelcoPluginTests.CameraXml("Yard")), PortManager.Instance))
+                using (LiveVideoViewModel live = PlayLive("Yard"))
                 {
                     VideoControlViewModel video = live.VideoControlViewModel;
-                    Ui.Play(video);
                     var commands = video.LiveVideoCommands;
                     commands.MoveCommand.Execute(new WpfPoint(4.6, 0));
                     Assert.That(Until(() => Ui.PtzState(CameraSystemFixture.YardPort)[PanSpeed] == 5), Is.True);
@@ -127,9 +133,8 @@ namespace PelcoPlugin.Tests
                     Assert.That(Ui.Requests(CameraSystemFixture.YardPort), Is.EqualTo(requests));
                 }
 
-                using (LiveVideoViewModel live = new LiveVideoViewModel(CameraModel.Parse(PelcoPluginTests.CameraXml("Loading Dock")), PortManager.Instance))
+                using (LiveVideoViewModel live = PlayLive("Loading Dock"))
                 {
-                    Ui.Play(live.VideoControlViewModel);
                     Assert.That(live.VideoControlViewModel.IsPTZEnabled, Is.False);
                     int requests = Ui.Requests(CameraSystemFixture.DockPort);
                     live.VideoControlViewModel.LiveVideoCommands.MoveCommand.Execute(new WpfPoint(1, 1));
@@ -146,10 +151,9 @@ namespace PelcoPlugin.Tests
         {
             Ui.Run(form =>
             {
-                using (LiveVideoViewModel live = new LiveVideoViewModel(CameraModel.Parse(PelcoPluginTests.CameraXml("Yard")), PortManager.Instance))
+                using (LiveVideoViewModel live = PlayLive("Yard"))
                 {
                     VideoControlViewModel video = live.VideoControlViewModel;
-                    Ui.Play(video);
                     InputBox box = new InputBox { Width = 400, Height = 300 };
                     form.Controls.Add(box);
                     box.InitializeCommands(video.LiveVideoCommands);
@@ -194,10 +198,9 @@ namespace PelcoPlugin.Tests
         {
             Ui.Run(form =>
             {
-                using (LiveVideoViewModel live = new LiveVideoViewModel(CameraModel.Parse(PelcoPluginTests.CameraXml("Yard")), PortManager.Instance))
+                using (LiveVideoViewModel live = PlayLive("Yard"))
                 {
                     VideoControlViewModel video = live.VideoControlViewModel;
-                    Ui.Play(video);
                     new ModifyPresetViewModel(video).SetPresetCommand.Execute(7m);
                     Assert.That(Until(() => video.PtzWrapper.GotoPreset(7)), Is.True);
                     new GotoPresetViewModel(video).GotoPresetCommand.Execute(7m);
