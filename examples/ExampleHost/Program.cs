@@ -59,6 +59,11 @@ namespace ExampleHost
                 CameraModel camera = CameraModel.Parse(node.Element("configuration").Element(CameraModel.XML_ROOT));
                 Console.WriteLine("Camera {0}: {1}:{2} channel {3} ({4})", camera.Name, camera.CameraIpAddress, camera.CameraPort, camera.CameraChannel, camera.CameraUID);
             }
+            if (nodes.Descendants("configuration").FirstOrDefault() == null)
+            {
+                Console.WriteLine("No cameras: the system manager refused the login");
+                return;
+            }
             XDocument lobby = CameraXml(nodes, "Lobby Camera");
 
             Console.WriteLine("== Camera configuration");
