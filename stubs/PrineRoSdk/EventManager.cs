@@ -70,6 +70,7 @@ namespace PrineRo
             public bool ForceNotToUseSm;
             public IntPtr Agent;
             public TcpClient Connection;
+            public Thread Receiver;
             public Queue<string> Events = new Queue<string>();
         }
 
@@ -123,10 +124,15 @@ namespace PrineRo
                 return false;
             }
             TcpClient connection = c.Connection;
-            new Thread(() => Receive(c, connection)) { IsBackground = true }.Start();
+            c.Receiver = new Thread(() => Receive(c, connection)) { IsBackground = true };
+            c.Receiver.Start();
             return true;
         }
 
+        /// <summary>
+        /// Ends the subscription; no event reaches the agent once Stop returns, unless Stop is
+        /// called from the agent itself.
+        /// </summary>
         public static void Stop(EventManager* p)
         {
             Client c = Of(p);
@@ -134,6 +140,10 @@ namespace PrineRo
             {
                 c.Connection.Close();
                 c.Connection = null;
+                if (c.Receiver != Thread.CurrentThread)
+                {
+                    c.Receiver.Join();
+                }
             }
         }
 
