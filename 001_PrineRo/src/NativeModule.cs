@@ -58,13 +58,16 @@ namespace PrineRo
             return p;
         }
 
-        public static void Destruct(NativeEventAgent* p)
+        /// <summary>
+        /// Frees the agent's handle of its callback and the memory it was built in.
+        /// </summary>
+        public static void Delete(NativeEventAgent* p)
         {
             if (p->m_hCallback != IntPtr.Zero)
             {
                 GCHandle.FromIntPtr(p->m_hCallback).Free();
-                p->m_hCallback = IntPtr.Zero;
             }
+            NativeModule.Delete(p);
         }
 
         private static void Notify(IEventAgent* self, sbyte* sResponse, Event* pEvent)

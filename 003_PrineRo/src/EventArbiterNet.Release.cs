@@ -14,8 +14,7 @@ namespace PrineRo
 			}
 			if (m_pNativeEventAgent != null)
 			{
-				NativeEventAgent.Destruct(m_pNativeEventAgent);
-				NativeModule.Delete((void*)m_pNativeEventAgent);
+				NativeEventAgent.Delete(m_pNativeEventAgent);
 				m_pNativeEventAgent = null;
 			}
 			m_pAgentNet = null;

@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace PrineRo
@@ -108,11 +107,6 @@ namespace PrineRo
             string[] r = argument == null ? SdkLink.Request(device[0], device[1], command, session) : SdkLink.Request(device[0], device[1], command, session, argument);
             if (r != null && command == "STOP") { Of(p).Sessions.Remove(session); }
             return r == null ? -1 : 0;
-        }
-
-        public static int Play(PrineRoViewer* p, sbyte* sSessionId, float fSpeed)
-        {
-            return Command(p, sSessionId, "PLAY", fSpeed.ToString(CultureInfo.InvariantCulture));
         }
 
         public static void SetDisplayRect(PrineRoViewer* p, int left, int top, int right, int bottom)

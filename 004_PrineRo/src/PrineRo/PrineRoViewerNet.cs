@@ -7,6 +7,7 @@
 namespace PrineRo {
     using System;
     using System.Drawing;
+    using System.Globalization;
     using System.Runtime.InteropServices;
 
     public class StreamInfoNet {
@@ -94,14 +95,14 @@ namespace PrineRo {
         }
 
         public int PlayForward(string sSessionId, float fSpeed) {
-            return Play(sSessionId, fSpeed);
+            return Command(sSessionId, "PLAY", fSpeed.ToString(CultureInfo.InvariantCulture));
         }
 
         /// <summary>
         /// Plays backwards at the speed's magnitude; PlayForward with a negative speed does the same.
         /// </summary>
         public int PlayReverse(string sSessionId, float fSpeed) {
-            return Play(sSessionId, -Math.Abs(fSpeed));
+            return PlayForward(sSessionId, -Math.Abs(fSpeed));
         }
 
         public int Pause(string sSessionId) {
@@ -167,16 +168,6 @@ namespace PrineRo {
             if (m_pViewer != null) {
                 IntPtr sessionPtr = Marshal.StringToHGlobalAnsi(sSessionId);
                 ret = PrineRoViewer.StopManualRecording(m_pViewer, (sbyte*)sessionPtr.ToPointer());
-                Marshal.FreeHGlobal(sessionPtr);
-            }
-            return ret;
-        }
-
-        private unsafe int Play(string sSessionId, float fSpeed) {
-            int ret = -1;
-            if (m_pViewer != null) {
-                IntPtr sessionPtr = Marshal.StringToHGlobalAnsi(sSessionId);
-                ret = PrineRoViewer.Play(m_pViewer, (sbyte*)sessionPtr.ToPointer(), fSpeed);
                 Marshal.FreeHGlobal(sessionPtr);
             }
             return ret;
