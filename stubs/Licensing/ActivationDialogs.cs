@@ -12,7 +12,6 @@ namespace PelcoPlugin.Licensing
     {
         public ManualActivation(VideoLicenseFile licenseFile, VideoTriggerCodes triggerCode)
         {
-            LicenseFile = licenseFile;
             TriggerCode = triggerCode;
             Text = "Activation";
             ClientSize = new Size(360, 110);
@@ -24,8 +23,6 @@ namespace PelcoPlugin.Licensing
             CancelButton = close;
         }
 
-        public VideoLicenseFile LicenseFile { get; private set; }
-
         public VideoTriggerCodes TriggerCode { get; private set; }
     }
 
@@ -34,9 +31,6 @@ namespace PelcoPlugin.Licensing
         public OnlineActivation(VideoLicenseFile licenseFile, VideoTriggerCodes triggerCode, int licenseServerPort)
             : base(licenseFile, triggerCode)
         {
-            LicenseServerPort = licenseServerPort;
         }
-
-        public int LicenseServerPort { get; private set; }
     }
 }

@@ -1,7 +1,7 @@
 /*
- * STAND-IN for the licence-file engine, which is not here. It never reads a key: the plug-in stays
- * in its trial, whose days are counted from the day the licence file was written (30 days at most;
- * a missing file starts a new trial). No file, setting or date activates it or lengthens it.
+ * STAND-IN for the licence-file engine, which is not here. It never reads a key, so the plug-in
+ * stays in its trial: 30 days counted from the licence file's last write (a file dated later than
+ * today still gives no more than 30), and a missing file starts the trial today.
  */
 using System;
 using System.IO;

@@ -208,11 +208,8 @@ namespace MPF
     {
         public FrameworkObject(string libraryName, string pluginDirectory)
         {
-            LibraryName = libraryName;
             PluginDirectory = pluginDirectory;
         }
-
-        public string LibraryName { get; private set; }
 
         public string PluginDirectory { get; private set; }
 
