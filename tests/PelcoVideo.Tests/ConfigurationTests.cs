@@ -66,6 +66,11 @@ namespace PelcoPlugin.Tests
             Assert.That(server["Port"], Is.EqualTo("Port value must be between 0 and 65535"));
             server.Port = " ";
             Assert.That(server["Port"], Is.EqualTo("Port value must be between 0 and 65535"));
+            string shown = null;
+            server.PropertyChanged += (s, e) => { if (e.PropertyName == "Error") { shown = server.Error; } };
+            server.HostOrIP = "127.0.0.1";
+            Assert.That(server["HostOrIP"], Is.Null);
+            Assert.That(shown, Is.EqualTo("Port value must be between 0 and 65535"));
             bool refresh;
             Assert.That(server.GetDeviceConfig(out refresh), Is.Null);
 

@@ -225,6 +225,8 @@ namespace PelcoPlugin.UI.ViewModels
                     Errors.Add(columnName, result);
                 }
 
+                OnPropertyChanged("Error");
+
                 if (_suppressValidators)
                 {
                     result = null;
