@@ -3,8 +3,8 @@
  * that calls back into NotifyEvent so events reach the managed listener. The constructor first
  * builds the agent, but only when a listener is given. It then copies the four strings to ANSI
  * memory, builds the manager with them and frees the copies. Both native objects are constructed
- * in memory from NativeModule.New, which is deleted if construction throws. Dispose(true) hands
- * cleanup to ReleaseNative.
+ * in memory from NativeModule.New, which is deleted if construction throws; a manager that fails
+ * to construct releases the agent too. Dispose(true) hands cleanup to ReleaseNative.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -46,7 +46,7 @@ namespace PrineRo
             m_pNativeEventAgent = pNativeEventAgent;
 
             // The native constructor needs char pointers, so each string is copied to unmanaged
-            // ANSI memory and freed once construction is done.
+            // ANSI memory and freed once construction is done or has failed.
             IntPtr ptrIpAddr = Marshal.StringToHGlobalAnsi(sIp);
             IntPtr ptrIpPort = Marshal.StringToHGlobalAnsi(sPort);
             IntPtr ptrSmIp = Marshal.StringToHGlobalAnsi(sSmIp);
@@ -73,14 +73,15 @@ namespace PrineRo
                 if (!bManagerConstructed)
                 {
                     NativeModule.Delete((void*)pManagerMemory);
+                    ReleaseNative();
                 }
+
+                Marshal.FreeHGlobal(ptrSmPort);
+                Marshal.FreeHGlobal(ptrSmIp);
+                Marshal.FreeHGlobal(ptrIpPort);
+                Marshal.FreeHGlobal(ptrIpAddr);
             }
             m_pEventManager = pEventManager;
-
-            Marshal.FreeHGlobal(ptrSmPort);
-            Marshal.FreeHGlobal(ptrSmIp);
-            Marshal.FreeHGlobal(ptrIpPort);
-            Marshal.FreeHGlobal(ptrIpAddr);
         }
 
 
