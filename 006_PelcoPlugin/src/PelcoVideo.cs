@@ -147,7 +147,7 @@ namespace PelcoPlugin
         public void StartStateMonitoring(XDocument serverConfig)
         {
             ServerModel server = ServerModel.Parse(serverConfig.Root);
-            _stateMonitoring = new Thread(() => CameraStateManager.Instance.StartPolling(server.HostOrIP, EventSourcePort, server.HostOrIP, server.Port)) { IsBackground = true };
+            _stateMonitoring = new Thread(() => CameraStateManager.Instance.StartPolling(server.HostOrIP, EventSourcePort, server.HostOrIP, server.Port, server.UserName, server.Password)) { IsBackground = true };
             _stateMonitoring.Start();
         }
 

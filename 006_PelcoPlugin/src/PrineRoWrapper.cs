@@ -117,54 +117,58 @@ namespace PelcoPlugin
             pv.SetPluginDir(PLUGIN_PATH);
 
             string sessionId = string.Empty;
-
-            string remoteRtp = string.Format("rtp://{0}:{1}", FindIpAddress(camera.Server.HostOrIP, UInt16.Parse(camera.Server.Port)), camera.LiveVideoPort.ToString());
-            Log.Info("PrineRoWrapper.CreateVideoClip - RTP: " + remoteRtp);
-            Log.Info("Network Video Recorder: IP:{0}, Port{1}", camera.Server.NetworkVideoRecorderIp, camera.Server.NetworkVideoRecorderPort);
-            if (string.IsNullOrEmpty(camera.Server.NetworkVideoRecorderIp) || string.IsNullOrEmpty(camera.Server.NetworkVideoRecorderPort))
+            try
             {
-                GetNetworkVideoRecorder(camera.Server);
+                string remoteRtp = string.Format("rtp://{0}:{1}", FindIpAddress(camera.Server.HostOrIP, UInt16.Parse(camera.Server.Port)), camera.LiveVideoPort.ToString());
+                Log.Info("PrineRoWrapper.CreateVideoClip - RTP: " + remoteRtp);
+                Log.Info("Network Video Recorder: IP:{0}, Port{1}", camera.Server.NetworkVideoRecorderIp, camera.Server.NetworkVideoRecorderPort);
+                if (string.IsNullOrEmpty(camera.Server.NetworkVideoRecorderIp) || string.IsNullOrEmpty(camera.Server.NetworkVideoRecorderPort))
+                {
+                    GetNetworkVideoRecorder(camera.Server);
+                }
+
+                StreamInfoNet outStreamInfo = new StreamInfoNet();
+
+                pv.VideoQuery("NOW", "INFINITE", camera.CameraIpAddress, camera.CameraPort, "1", camera.CameraChannel, camera.CameraUID, false, ref outStreamInfo);
+
+                sessionId = pv.StartStream("NOW", 
+                    "INFINITE",
+                    camera.CameraIpAddress,
+                    camera.CameraPort,
+                    camera.CameraChannel,
+                    remoteRtp,
+                    camera.CameraUID,
+                    "1",
+                    null,
+                    false,
+                    false,
+                    null);
+                Log.Info("PrineRoWrapper.CreateVideoClip SessionID={0}", sessionId);
+
+                Log.Info("PrineRoWrapper.CreateVideoClip RecorderIP={0}, RecorderPort={1}, RecorderID={2}, CameraID={3}, CameraIndex={4}", 
+                    camera.Server.NetworkVideoRecorderIp, 
+                    camera.Server.NetworkVideoRecorderPort, 
+                    camera.Server.NetworkVideoRecorderId, 
+                    camera.CameraUID, 
+                    camera.Index);
+
+                bool StartRecording = pv.StartManualRecording(sessionId, 
+                    "1", 
+                    camera.Server.NetworkVideoRecorderIp, 
+                    camera.Server.NetworkVideoRecorderPort, 
+                    camera.CameraChannel);
+                Log.Info("PrineRoWrapper.CreateVideoClip StartRecording={0}", StartRecording);
+
+                Thread.Sleep(camera.PostRecordTime.Value * 1000);
+
+                bool StopRecording = pv.StopManualRecording(sessionId);
+                Log.Info("PrineRoWrapper.CreateVideoClip StopRecording={0}", StopRecording);
             }
-
-            StreamInfoNet outStreamInfo = new StreamInfoNet();
-
-            pv.VideoQuery("NOW", "INFINITE", camera.CameraIpAddress, camera.CameraPort, "1", "1", camera.CameraUID, false, ref outStreamInfo);
-
-            sessionId = pv.StartStream("NOW", 
-                "INFINITE",
-                camera.CameraIpAddress,
-                camera.CameraPort,
-                "1",
-                remoteRtp,
-                camera.CameraUID,
-                "1",
-                null,
-                false,
-                false,
-                null);
-            Log.Info("PrineRoWrapper.CreateVideoClip SessionID={0}", sessionId);
-
-            Log.Info("PrineRoWrapper.CreateVideoClip RecorderIP={0}, RecorderPort={1}, RecorderID={2}, CameraID={3}, CameraIndex={4}", 
-                camera.Server.NetworkVideoRecorderIp, 
-                camera.Server.NetworkVideoRecorderPort, 
-                camera.Server.NetworkVideoRecorderId, 
-                camera.CameraUID, 
-                camera.Index);
-
-            bool StartRecording = pv.StartManualRecording(sessionId, 
-                "1", 
-                camera.Server.NetworkVideoRecorderIp, 
-                camera.Server.NetworkVideoRecorderPort, 
-                "1");
-            Log.Info("PrineRoWrapper.CreateVideoClip StartRecording={0}", StartRecording);
-
-            Thread.Sleep(camera.PostRecordTime.Value * 1000);
-
-            bool StopRecording = pv.StopManualRecording(sessionId);
-            Log.Info("PrineRoWrapper.CreateVideoClip StopRecording={0}", StopRecording);
-
-            pv.StopStream(sessionId);
-            pv.Dispose();
+            finally
+            {
+                pv.StopStream(sessionId);
+                pv.Dispose();
+            }
 
             Log.Info("Finish PrineRoWrapper.CreateVideoClip(...).");
         }
@@ -175,10 +179,11 @@ namespace PelcoPlugin
 
             if (serverHostOrIp != null)
             {
-                Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                socket.Connect(serverHostOrIp, serverPort);
-                ipAddress = ((IPEndPoint)socket.LocalEndPoint).Address.ToString();
-                socket.Close();
+                using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                {
+                    socket.Connect(serverHostOrIp, serverPort);
+                    ipAddress = ((IPEndPoint)socket.LocalEndPoint).Address.ToString();
+                }
             }
             return ipAddress;
         }
@@ -295,7 +300,7 @@ namespace PelcoPlugin
         {
             int numSms = 0;
             int index = 0;
-            Array CameraList = Array.CreateInstance(typeof(CameraDetails), 100);
+            Array CameraList = null;
             SystemManagerWrapperNet pSmm = new SystemManagerWrapperNet();
             pSmm.SetSMAddress(server.HostOrIP, int.Parse(server.Port));
             DeviceInformation deviceInformation = new DeviceInformation();
@@ -306,6 +311,7 @@ namespace PelcoPlugin
             {
                 if (returnValue)
                 {
+                    CameraList = Array.CreateInstance(typeof(CameraDetails), deviceInformation.CameraUidList.Count);
                     CameraDetails camDetails;
                     foreach (KeyValuePair<string, XDocument> xDocumentKVP in deviceInformation.CameraUidList)
                     {
@@ -356,11 +362,14 @@ namespace PelcoPlugin
                     }
 
                     pSmm.UserLogout(sessionId);
+                    pSmm.Dispose();
                     cameraList = CameraList;
                     return ResultCode.ResultCode_Success;
                 }
             }
 
+            pSmm.UserLogout(sessionId);
+            pSmm.Dispose();
             cameraList = null;
 
             return ResultCode.ResultCode_AccessDenied;
@@ -393,6 +402,8 @@ namespace PelcoPlugin
                         break;
                 }
             }
+            pSmm.UserLogout(sessionId);
+            pSmm.Dispose();
         }
         #endregion
     }

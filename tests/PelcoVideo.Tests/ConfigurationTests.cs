@@ -4,6 +4,7 @@ using System.Threading;
 using System.Xml.Linq;
 using NUnit.Framework;
 using PelcoPlugin.Exceptions;
+using PelcoPlugin.Helpers;
 using PelcoPlugin.Models;
 using PelcoPlugin.UI.ViewModels;
 
@@ -48,6 +49,13 @@ namespace PelcoPlugin.Tests
             Assert.That(TestConnection(added), Is.EqualTo("Connected Successfully"));
             Assert.That(added.GetDeviceConfig(out refresh), Is.Not.Null);
             Assert.That(refresh, Is.False);
+
+            ServerConfigViewModel unreadable = plugin.CreateServerConfigViewModel(XDocument.Parse("<server><port>abc</port></server>"));
+            unreadable.HostOrIP = "127.0.0.1";
+            unreadable.UserName = "admin";
+            unreadable.Password = "admin";
+            Assert.That(unreadable.Port, Is.EqualTo("60001"));
+            Assert.That(TestConnection(unreadable), Is.EqualTo("Connected Successfully"));
         }
 
         [Test]
@@ -100,6 +108,16 @@ namespace PelcoPlugin.Tests
                 Assert.That(new[] { saved.PreRecordTime.Value, saved.PostRecordTime.Value }, Is.EqualTo(new[] { 0, 100 }));
                 Assert.That(saved.CameraUID, Is.EqualTo("uuid:cam-lobby"));
             }
+
+            XElement unreadable = new XElement(CameraModel.XML_ROOT, new XElement(CameraModel.XML_UNIQUEID, "first"));
+            string error;
+            Assert.That(CameraModel.Validate(unreadable, out error), Is.False);
+            Assert.That(error, Is.Not.Empty);
+            using (CameraConfigViewModel camera = new CameraConfigViewModel(new XDocument(unreadable), true, PortManager.Instance))
+            {
+                Assert.That(camera.CameraName, Is.EqualTo("Not Yet"));
+            }
+            new CameraConfigViewModel(null, true, PortManager.Instance).Dispose();
         }
 
         [Test]

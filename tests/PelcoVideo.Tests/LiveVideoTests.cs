@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -201,9 +202,13 @@ namespace PelcoPlugin.Tests
                 using (LiveVideoViewModel live = PlayLive("Yard"))
                 {
                     VideoControlViewModel video = live.VideoControlViewModel;
-                    new ModifyPresetViewModel(video).SetPresetCommand.Execute(7m);
+                    ModifyPresetViewModel modify = new ModifyPresetViewModel(video);
+                    modify.SetPresetCommand.Execute(7m);
+                    modify.SetPresetCommand.Execute(7m);
                     Assert.That(Until(() => video.PtzWrapper.GotoPreset(7)), Is.True);
-                    new GotoPresetViewModel(video).GotoPresetCommand.Execute(7m);
+                    GotoPresetViewModel gotoPreset = new GotoPresetViewModel(video);
+                    gotoPreset.GotoPresetCommand.Execute(7m);
+                    gotoPreset.GotoPresetCommand.Execute(7m);
                     Assert.That(Until(() => CameraSystemFixture.Ask(CameraSystemFixture.YardPort, "STATE")[7] == "PRESET7"), Is.True);
                     Assert.That(video.PtzWrapper.GotoPreset(9), Is.False);
                     Assert.That(CameraSystemFixture.Ask(CameraSystemFixture.YardPort, "STATE")[7], Is.EqualTo("PRESET7"));
@@ -212,6 +217,15 @@ namespace PelcoPlugin.Tests
                     Assert.That(menu.Items.Cast<ToolStripItem>().Select(i => i.Text), Is.EqualTo(new[] { "Replay", "Go To Preset", "Modify Preset" }));
                     ToolStripItemCollection replay = ((ToolStripMenuItem)menu.Items[0]).DropDownItems;
                     Assert.That(((ReplayOffset)replay[2].Tag).Offset, Is.EqualTo(300));
+
+                    // The live video closes while the preset dialog is open: its OK fails, and the log says so.
+                    modify = new ModifyPresetViewModel(video);
+                    live.Dispose();
+                    string log = Path.Combine(TestContext.CurrentContext.TestDirectory, "PelcoPlugin.log");
+                    Func<int> failures = () => { NLog.LogManager.Flush(); return File.ReadAllText(log).Split(new[] { "ModifyPresetWorker_DoWork" }, StringSplitOptions.None).Length; };
+                    int before = failures();
+                    modify.SetPresetCommand.Execute(8m);
+                    Assert.That(Ui.PumpUntil(() => failures() > before, 3000), Is.True);
                 }
             });
         }

@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using CameraSystem;
 using NUnit.Framework;
 using PelcoPlugin.Models;
 using PelcoPlugin.Properties;
@@ -40,6 +42,30 @@ namespace PelcoPlugin.Tests
         {
             XDocument nodes = new PrineRoWrapper().DiscoverDescendents(ServerModel.Parse(ServerXml("wrong").Root));
             Assert.That(nodes.Root.Element("node").Element("children"), Is.Null);
+        }
+
+        [Test]
+        public void DiscoveryListsEveryCameraOfALargeSystem()
+        {
+            string file = Path.GetTempFileName();
+            new XDocument(new XElement("system",
+                new XElement("manager", new XAttribute("udn", "uuid:sm-2"), new XAttribute("name", "Large"), new XAttribute("port", 60011), new XAttribute("discoveryPort", 60012)),
+                new XElement("eventSource", new XAttribute("port", 9717)),
+                new XElement("user", new XAttribute("name", "admin"), new XAttribute("password", "admin")),
+                Enumerable.Range(1, 120).Select(i => new XElement("camera", new XAttribute("udn", "uuid:cam-" + i), new XAttribute("name", "Camera " + i), new XAttribute("port", 49301),
+                    new XAttribute("serviceId", "svc-VideoOutput-" + i), new XAttribute("width", 640), new XAttribute("height", 480), new XAttribute("ptz", false))))).Save(file);
+            CameraSystemServer large = new CameraSystemServer(file);
+            large.Start();
+            try
+            {
+                ServerModel server = new ServerModel { HostOrIP = CameraSystemFixture.Host, Port = "60011", UserName = "admin", Password = "admin" };
+                Assert.That(new PrineRoWrapper().DiscoverDescendents(server).Descendants("camera").Count(), Is.EqualTo(120));
+            }
+            finally
+            {
+                large.Stop();
+                File.Delete(file);
+            }
         }
 
         [Test]

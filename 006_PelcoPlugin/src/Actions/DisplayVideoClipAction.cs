@@ -103,14 +103,14 @@ namespace PelcoPlugin.Actions
                     XElement ele_preEvent = root.Element("preevent");
                     XElement ele_postEvent = root.Element("postevent");
 
-                    if (ele_preEvent != null)
+                    if (ele_preEvent != null && !int.TryParse(ele_preEvent.Value, out preEvent))
                     {
-                        int.TryParse(ele_preEvent.Value, out preEvent);
+                        preEvent = ClipDefaultIntervalTime;
                     }
 
-                    if (ele_postEvent != null)
+                    if (ele_postEvent != null && !int.TryParse(ele_postEvent.Value, out postEvent))
                     {
-                        int.TryParse(ele_postEvent.Value, out postEvent);
+                        postEvent = ClipDefaultIntervalTime;
                     }
 
                     if (ele_time != null)

@@ -66,8 +66,7 @@ namespace PelcoPlugin.Actions
                     {
                         string presetIdStr = ele_preseid.Value;
                         int presetId=-1;
-                        int.TryParse(presetIdStr, out presetId);
-                        if (presetId > -1)
+                        if (int.TryParse(presetIdStr, out presetId) && presetId > -1)
                         {
                             action = new GotoPresetAction(presetId);
                         }

@@ -104,7 +104,6 @@ namespace PelcoPlugin.Models
                                                 new XElement(XML_PORT, CameraPort),
                                                 new XElement(XML_CAMERCHANNEL, CameraChannel),
                                                 new XElement(XML_CAMERAUID, CameraUID),
-                                                new XElement(XML_CAMERAUID, CameraChannel),
                                                 new XElement(XML_PRE_RECORD_TIME, PreRecordTime),
                                                 new XElement(XML_POST_RECORD_TIME, PostRecordTime),
                                                 new XElement(XML_STATEMONITORED, true));
@@ -166,13 +165,22 @@ namespace PelcoPlugin.Models
                 success = false;
             }
 
-            return success;
+            return success && cameraModel != null;
         }
 
         public static bool Validate(XElement serverConfiguration, out string errorMessage)
         {
             errorMessage = string.Empty;
-            return Parse(serverConfiguration) != null;
+            try
+            {
+                return Parse(serverConfiguration) != null;
+            }
+            catch (Exception ex)
+            {
+                errorMessage = ex.Message;
+                PelcoVideo.WriteToLog(ex);
+                return false;
+            }
         }
 
 

@@ -3,7 +3,7 @@
  * logs into a system manager, starts an event manager, and then loops, handing each polled
  * response and event to an agent that prints it. StartPolling does not return until StopPolling
  * clears the flag that the loop checks, so StopPolling has to be called from a different thread.
- * Once the loop ends, the event manager is stopped.
+ * Once the loop ends, or a poll throws, the event manager is stopped.
  */
 using PrineRo;
 using System;
@@ -43,18 +43,18 @@ namespace PelcoPlugin.StateMonitoring
 				// Singleton instance.
 				private static object _syncRoot = new Object();
 
-				private bool pollingIsActive;
+				private volatile bool pollingIsActive;
 
 				private CameraStateManager()
 				{
 						pollingIsActive = false;
 				}
 
-				public void StartPolling(string ip, string port, string smIp, string smPort)
+				public void StartPolling(string ip, string port, string smIp, string smPort, string userName, string password)
 				{
 						SystemManagerWrapperNet systemManager = new SystemManagerWrapperNet();
 						systemManager.SetSMAddress(smIp, int.Parse(smPort));
-						systemManager.UserLogin("admin", "PASSWORD_PLACEHOLDER");
+						systemManager.UserLogin(userName, password);
 
 						MyEventAgentNet eventAgent = null;
 
@@ -69,15 +69,20 @@ namespace PelcoPlugin.StateMonitoring
 						pollingIsActive = true;
 						// The loop keeps calling PollEvent with no pause and forwards only the
 						// polls that return true.
-						while (pollingIsActive)
+						try
 						{
-								if (eventManager.PollEvent(ref sResponse, ref eventNet))
+								while (pollingIsActive)
 								{
-										eventAgent.NotifyEvent(sResponse, eventNet);
+										if (eventManager.PollEvent(ref sResponse, ref eventNet))
+										{
+												eventAgent.NotifyEvent(sResponse, eventNet);
+										}
 								}
 						}
-
-						eventManager.Stop();
+						finally
+						{
+								eventManager.Stop();
+						}
 				}
 
 

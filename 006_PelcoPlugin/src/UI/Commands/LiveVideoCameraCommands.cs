@@ -9,6 +9,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using PelcoPlugin.Enums;
@@ -35,6 +36,11 @@ namespace PelcoPlugin.UI.Commands
         /// queued, so repeated Move commands while a move is active send only one start.
         /// </summary>
         private bool _isCameraMoving;
+        /// <summary>
+        /// The last move or stop queued; each one runs after the one before it, so a quick press
+        /// and release never stops the camera before it starts moving.
+        /// </summary>
+        private Task _moveCalls = Task.FromResult(0);
 
         #endregion
 
@@ -151,7 +157,7 @@ namespace PelcoPlugin.UI.Commands
                     int x = (int)Math.Round(direction.X);
                     int y = (int)Math.Round(direction.Y);
 
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(MoveThread), new System.Drawing.Point(x, y));
+                    _moveCalls = _moveCalls.ContinueWith(t => MoveThread(new System.Drawing.Point(x, y)), TaskScheduler.Default);
                 }
             }
             catch (Exception ex)
@@ -175,7 +181,7 @@ namespace PelcoPlugin.UI.Commands
                 {
                     _isCameraMoving = false;
 
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(StopMoveThread));
+                    _moveCalls = _moveCalls.ContinueWith(t => StopMoveThread(null), TaskScheduler.Default);
                 }
             }
             catch (Exception ex)

@@ -23,6 +23,10 @@ namespace PelcoPlugin.UI.ViewModels
                     _cameraModel = CameraModel.Parse(cameraXml);
                     _cameraModel.IsInTrialMode = isInTrialMode;
                 }
+                else
+                {
+                    _cameraModel = new CameraModel() { IsInTrialMode = isInTrialMode };
+                }
 
                 _videoControlViewModel = new VideoControlViewModel(_cameraModel, portManager);
                 _videoControlViewModel.PropertyChanged += this.VideoControlViewModelPropertyChanged;
@@ -127,7 +131,10 @@ namespace PelcoPlugin.UI.ViewModels
         public void Dispose()
         {
             //Dispose the external managed resources
-            _videoControlViewModel.Dispose();
+            if (_videoControlViewModel != null)
+            {
+                _videoControlViewModel.Dispose();
+            }
         }
 
         private void VideoControlViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -26,6 +26,7 @@ namespace PelcoPlugin.UI.ViewModels
             _cameraPtz = videoControlViewModel.PtzWrapper;
             _selectPresetWorker = new BackgroundWorker();
             _selectPresetWorker.DoWork += SelectPresetWorker_DoWork;
+            _selectPresetWorker.RunWorkerCompleted += SelectPresetWorker_RunWorkerCompleted;
         }
 
         #region Commands
@@ -49,15 +50,26 @@ namespace PelcoPlugin.UI.ViewModels
 
         public void GotoPreset(uint presetId)
         {
-            // The worker allows only one run at a time. Calling this again while a move is still
-            // running makes RunWorkerAsync throw InvalidOperationException.
-            _selectPresetWorker.RunWorkerAsync(presetId);
+            // The worker allows only one run at a time, so a call while a move is still running
+            // is dropped.
+            if (!_selectPresetWorker.IsBusy)
+            {
+                _selectPresetWorker.RunWorkerAsync(presetId);
+            }
         }
 
         void SelectPresetWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             uint presetID = (uint)e.Argument;
             _cameraPtz.GotoPreset(presetID); 
+        }
+
+        void SelectPresetWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                PelcoVideo.WriteToLog(e.Error);
+            }
         }
 
         #endregion

@@ -24,6 +24,7 @@ namespace PelcoPlugin.UI.ViewModels
             _cameraPtz = videoControlViewModel.PtzWrapper;
             _modifyPresetWorker = new BackgroundWorker();
             _modifyPresetWorker.DoWork += ModifyPresetWorker_DoWork;
+            _modifyPresetWorker.RunWorkerCompleted += ModifyPresetWorker_RunWorkerCompleted;
         }
 
         public ICommand SetPresetCommand
@@ -36,15 +37,25 @@ namespace PelcoPlugin.UI.ViewModels
 
         public void SetPreset(uint presetId)
         {
-            // Calling this while the previous save is still running makes RunWorkerAsync throw
-            // InvalidOperationException.
-            _modifyPresetWorker.RunWorkerAsync(presetId);
+            // A call while the previous save is still running is dropped.
+            if (!_modifyPresetWorker.IsBusy)
+            {
+                _modifyPresetWorker.RunWorkerAsync(presetId);
+            }
         }
 
         void ModifyPresetWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             uint presetId = (uint)e.Argument;
             _cameraPtz.SetPreset(presetId);
+        }
+
+        void ModifyPresetWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                PelcoVideo.WriteToLog(e.Error);
+            }
         }
     }
 }

@@ -30,7 +30,10 @@ namespace PelcoPlugin.UI.ViewModels
             if (serverConfig != null)
             {
                 string errorMessage;
-                ServerModel.TryParse(serverConfig.Root, out _model, out errorMessage);
+                if (!ServerModel.TryParse(serverConfig.Root, out _model, out errorMessage))
+                {
+                    _model = new ServerModel();
+                }
             }
             else
             {
@@ -295,6 +298,11 @@ namespace PelcoPlugin.UI.ViewModels
 
         private void TestConnectionBackgroundWorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                TestResult = "Failed To Connect";
+                PelcoVideo.WriteToLog(e.Error);
+            }
             IsTestConnectionProgress = false;
             OnPropertyChanged("IsTestConnectionEnabled");
         }
