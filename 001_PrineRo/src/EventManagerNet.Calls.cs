@@ -91,7 +91,7 @@ namespace PrineRo
             if (m_pEventManager != null)
             {
                 EventManager.Destruct(m_pEventManager);
-                NativeModule.Delete((void*)m_pEventManager);
+                NativeModule.Delete(m_pEventManager);
                 m_pEventManager = null;
             }
             if (m_pNativeEventAgent != null)

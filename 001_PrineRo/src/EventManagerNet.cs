@@ -39,7 +39,7 @@ namespace PrineRo
                 {
                     if (!bAgentConstructed)
                     {
-                        NativeModule.Delete((void*)pAgentMemory);
+                        NativeModule.Delete(pAgentMemory);
                     }
                 }
             }
@@ -72,7 +72,7 @@ namespace PrineRo
             {
                 if (!bManagerConstructed)
                 {
-                    NativeModule.Delete((void*)pManagerMemory);
+                    NativeModule.Delete(pManagerMemory);
                     ReleaseNative();
                 }
 

@@ -37,27 +37,24 @@ namespace PrineRo
         [return: MarshalAs(UnmanagedType.U1)]
         public bool StopExport()
         {
-            bool ret = m_pEnduraExporter->StopExport();
-            return ret;
+            return m_pEnduraExporter->StopExport();
         }
 
         public int PollStatus(int timeout)
         {
-            int ret = m_pEnduraExporter->PollStatus(timeout);
-            return ret;
+            return m_pEnduraExporter->PollStatus(timeout);
         }
 
         public int GetErrorCode()
         {
-            int ret = m_pEnduraExporter->GetErrorCode();
-            return ret;
+            return m_pEnduraExporter->GetErrorCode();
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool executeActions)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            // The native instance is released only when executeActions is true, which the public
+            // The native instance is released only when disposing is true, which the public
             // Dispose passes.
-            if (executeActions)
+            if (disposing)
             {
                 DeleteExporter();
             }

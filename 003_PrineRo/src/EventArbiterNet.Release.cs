@@ -5,7 +5,7 @@ namespace PrineRo
 {
 	public partial class EventArbiterNet
 	{
-		unsafe void en()
+		unsafe void ReleaseNative()
 		{
 			if (m_pEventArbiter != null)
 			{

@@ -1,6 +1,6 @@
 /*
  * Holds raw pointers to a native arbiter and agent plus the managed callback interface; disposal
- * calls en only on the explicit path.
+ * calls ReleaseNative only on the explicit path.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -14,14 +14,14 @@ namespace PrineRo
 		IEventAgentNet   m_pAgentNet;  // Interface pointer to C# callback handler
 
 		// Unmanaged stuff since we're using a pointer above
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool t)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
 			// If not disposing, DON'T touch the managed references
 			// held by the class members!!!!!!
-			if(t)
+			if(disposing)
 			{
-				// Reached only when t is true, as from the public Dispose.
-				en();
+				// Reached only when disposing is true, as from the public Dispose.
+				ReleaseNative();
 			}
 		}
 

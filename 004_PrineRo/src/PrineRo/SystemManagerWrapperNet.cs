@@ -64,8 +64,7 @@ namespace PrineRo {
         }
 
         public unsafe int AutoDiscoverSM(int timeout) {
-            int ret = SystemManagerWrapper.AutoDiscoverSM(sm, timeout);
-            return ret;
+            return SystemManagerWrapper.AutoDiscoverSM(sm, timeout);
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing) {

@@ -5,16 +5,16 @@ namespace std {
     internal unsafe partial struct NativeValueA {
         private System.IntPtr m_value;
 
-        public static void CopyConstruct(NativeValueA* t, NativeValueA* @as) {
-            *t = *@as;
+        public static void CopyConstruct(NativeValueA* target, NativeValueA* source) {
+            *target = *source;
         }
     }
 
     internal unsafe partial struct NativeValueB {
         private System.IntPtr m_value;
 
-        public static void CopyConstruct(NativeValueB* t, NativeValueB* @as) {
-            *t = *@as;
+        public static void CopyConstruct(NativeValueB* target, NativeValueB* source) {
+            *target = *source;
         }
     }
 }

@@ -4,14 +4,14 @@
  */
 namespace std {
     internal unsafe partial struct NativeValueA {
-        public static void CopyFrom(NativeValueA* t, NativeValueA* @as) {
-            NativeValueA.CopyConstruct(t, @as);
+        public static void CopyFrom(NativeValueA* target, NativeValueA* source) {
+            NativeValueA.CopyConstruct(target, source);
         }
     }
 
     internal unsafe partial struct NativeValueB {
-        public static void CopyFrom(NativeValueB* t, NativeValueB* @as) {
-            NativeValueB.CopyConstruct(t, @as);
+        public static void CopyFrom(NativeValueB* target, NativeValueB* source) {
+            NativeValueB.CopyConstruct(target, source);
         }
     }
 }
