@@ -27,11 +27,11 @@ internal partial class Module1 {
         }
     }
 
-    internal static unsafe void AttachUnknownPtr(NativeCounter* holder, PD_BASE.IPdUnknown* pointer, int addRef) {
+    internal static unsafe void AttachUnknownPtr(NativeUnknown* holder, PD_BASE.IPdUnknown* pointer, int addRef) {
         AttachPointer((void**)holder, pointer, addRef);
     }
 
-    internal static unsafe void ReleaseUnknownPtr(NativeCounter* holder) {
+    internal static unsafe void ReleaseUnknownPtr(NativeUnknown* holder) {
         ReleasePointer((void**)holder);
     }
 
@@ -59,11 +59,11 @@ internal partial class Module1 {
         ReleasePointer((void**)holder);
     }
 
-    internal static unsafe void AttachFactoryPtr(NativeEventValue* holder, MPF.IFactory* pointer, int addRef) {
+    internal static unsafe void AttachFactoryPtr(NativeFactory* holder, MPF.IFactory* pointer, int addRef) {
         AttachPointer((void**)holder, pointer, addRef);
     }
 
-    internal static unsafe void ReleaseFactoryPtr(NativeEventValue* holder) {
+    internal static unsafe void ReleaseFactoryPtr(NativeFactory* holder) {
         ReleasePointer((void**)holder);
     }
 

@@ -431,7 +431,7 @@ internal partial class Module1 {
     [global::System.Runtime.ConstrainedExecution.PrePrepareMethod()]
     internal static void OnAppDomainUnload(object source, global::System.EventArgs arguments) {
         if ((ExitRegistered != 0)) {
-            if ((global::System.Threading.Interlocked.Exchange(ref ExitCallbackRan, (int)1) == 0)) {
+            if ((global::System.Threading.Interlocked.Exchange(ref ExitCallbackRan, 1) == 0)) {
                 bool flag = (global::System.Threading.Interlocked.Decrement(ref DomainRefCount) == 0);
                 _app_exit_callback();
                 if (flag) {
@@ -533,13 +533,11 @@ internal partial class Module1 {
     }
     
     internal static unsafe sbyte* GetLogicErrorWhat(Native.logic_error* error) {
-        sbyte* result = GetBufferChars(((Native.NativeBuffer*)(((byte*)(error)) + 12)));
-        return result;
+        return GetBufferChars(((Native.NativeBuffer*)(((byte*)(error)) + 12)));
     }
     
     internal static unsafe sbyte* GetRuntimeErrorWhat(Native.runtime_error* error) {
-        sbyte* result = GetBufferChars(((Native.NativeBuffer*)(((byte*)(error)) + 12)));
-        return result;
+        return GetBufferChars(((Native.NativeBuffer*)(((byte*)(error)) + 12)));
     }
     
     internal static unsafe void _AtModuleExit_m(delegate* <void> pf) {
@@ -570,7 +568,7 @@ internal partial class Module1 {
             while (FacetListHead != null) {
                 temp = FacetListHead;
                 FacetListHead = *((Native._Fac_node**)(FacetListHead));
-                DestroyFacetNode(temp, unchecked((uint)(1)));
+                DestroyFacetNode(temp, 1u);
             }
         }
         finally {
@@ -583,39 +581,39 @@ internal partial class Module1 {
     internal static unsafe void* DestroyFacetNode(Native._Fac_node* node, uint flags) {
         DestroyFacetNodeContents(node);
         if (((flags & 1) != 0)) {
-            delete(((void*)(node)));
+            delete(node);
         }
-        return ((void*)(node));
+        return node;
     }
     
     internal static unsafe void RegisterFacet(Native.locale.facet* _Facptrarg) {
         if ((FacetListHead == null)) {
             _AtModuleExit_m(&_Fac_tidy_m);
         }
-        Native._Fac_node* BytesAlloc=((Native._Fac_node*)(@new(unchecked((uint)(8)))));
-        bool mustCall0 = false;
+        Native._Fac_node* memory=((Native._Fac_node*)(@new(8u)));
+        bool constructed = false;
         Native._Fac_node* result;
         try {
-            if (BytesAlloc != null) {
-                *((Native._Fac_node**)(BytesAlloc)) = FacetListHead;
-                *((Native.locale.facet**)(((byte*)(BytesAlloc)) + 4)) = _Facptrarg;
-                result = BytesAlloc;
+            if (memory != null) {
+                *((Native._Fac_node**)(memory)) = FacetListHead;
+                *((Native.locale.facet**)(((byte*)(memory)) + 4)) = _Facptrarg;
+                result = memory;
             }
             else {
                 result = null;
             }
-            mustCall0 = true;
+            constructed = true;
         }
         finally {
-            if ((!(mustCall0))) {
-                delete(((void*)(BytesAlloc)));
+            if ((!(constructed))) {
+                delete(memory);
             }
         }
         FacetListHead = result;
     }
     
     [global::System.Runtime.CompilerServices.SpecialName()]
-    internal static unsafe Native.NativeSlot* AssignAzValue(Native.NativeSlot* target, Native.NativeSlot* source) {
+    internal static unsafe Native.NativeSlot* AssignSlotValue(Native.NativeSlot* target, Native.NativeSlot* source) {
         return target;
     }
     
@@ -714,7 +712,7 @@ internal partial class Module1 {
             global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             ExitListBegin = ((delegate* <void>*)(_encode_pointer(ptr.ToPointer())));
             ExitListEnd = ExitListBegin;
-            ExitListSize = unchecked((uint)(32));
+            ExitListSize = 32u;
             result = 1;
         }
         return result;
@@ -727,7 +725,7 @@ internal partial class Module1 {
             global::System.IntPtr ptr = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = ((delegate* <void>*)(_encode_pointer(ptr.ToPointer())));
             __onexitend_app_domain = __onexitbegin_app_domain;
-            __exit_list_size_app_domain = unchecked((uint)(32));
+            __exit_list_size_app_domain = 32u;
         }
         return 1;
     }
@@ -758,8 +756,7 @@ internal partial class Module1 {
             throw new global::System.ArgumentException("Conversion from MultiByte to WideChar failed.  Please check the content of the string and/or locale settings.");
         }
         numOfChars = unchecked((numOfChars + 1));
-        uint result = numOfChars;
-        return result;
+        return numOfChars;
     }
     
     internal static unsafe void ConvertMultiByteToWide(char* _dest, uint _size, sbyte* _src, uint _count) {
@@ -777,26 +774,23 @@ internal partial class Module1 {
     }
     
     internal static unsafe string ConvertStdStringToManaged(Native.NativeBuffer* _from_obj) {
-        string array = MarshalNarrowString(GetBufferChars(_from_obj), GetBufferLength(_from_obj));
-        return array;
+        return MarshalNarrowString(GetBufferChars(_from_obj), GetBufferLength(_from_obj));
     }
     
     internal static unsafe void* DestroyDeviceHandle(NativeDevice* holder, uint flags) {
         DestroyDevicePtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
     
     internal static unsafe void* DestroyPluginHandle(NativePlugin* holder, uint flags) {
         DestroyPluginPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
     
     internal static unsafe Dranetia.Mpf.DeviceType ConvertDeviceType(MPF._DEVICE_TYPE* from) {
@@ -817,8 +811,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe char* GetWideStringPointer(Native.WideStringHolder* holder) {
-        char* result = *((char**)(holder));
-        return result;
+        return *((char**)(holder));
     }
     
     internal static unsafe Native.NarrowStringHolder* InitNarrowStringHolder(Native.NarrowStringHolder* holder, sbyte* _Ptr) {
@@ -831,41 +824,37 @@ internal partial class Module1 {
     }
     
     internal static unsafe sbyte* GetNarrowStringPointer(Native.NarrowStringHolder* holder) {
-        sbyte* result = *((sbyte**)(holder));
-        return result;
+        return *((sbyte**)(holder));
     }
     
     internal static unsafe sbyte* ReleaseNarrowStringPointer(Native.NarrowStringHolder* holder) {
-        sbyte* result;
-        sbyte* RetVal = *((sbyte**)(holder));
+        sbyte* pointer = *((sbyte**)(holder));
         *((int*)(holder)) = 0;
-        result = RetVal;
-        return result;
+        return pointer;
     }
     
-    internal static unsafe NativeCounter* InitUnknownPtrHolder(NativeCounter* holder, PD_BASE.IPdUnknown* pointer, int addRef) {
+    internal static unsafe NativeUnknown* InitUnknownPtrHolder(NativeUnknown* holder, PD_BASE.IPdUnknown* pointer, int addRef) {
         *((int*)(holder)) = 0;
         AttachUnknownPtr(holder, pointer, addRef);
         return holder;
     }
     
     [global::System.Runtime.CompilerServices.SpecialName()]
-    internal static unsafe NativeCounter* CopyUnknownPtrHolder(NativeCounter* holder, NativeCounter* other) {
+    internal static unsafe NativeUnknown* CopyUnknownPtrHolder(NativeUnknown* holder, NativeUnknown* other) {
         *((int*)(holder)) = 0;
         AssignUnknownPtrHolder(holder, other);
         return holder;
     }
     
-    internal static unsafe void DestroyUnknownPtrHolder(NativeCounter* holder) {
+    internal static unsafe void DestroyUnknownPtrHolder(NativeUnknown* holder) {
         ReleaseUnknownPtr(holder);
     }
     
-    internal static unsafe PD_BASE.IPdUnknown* GetUnknownPtr(NativeCounter* holder) {
-        PD_BASE.IPdUnknown* result = *((PD_BASE.IPdUnknown**)(holder));
-        return result;
+    internal static unsafe PD_BASE.IPdUnknown* GetUnknownPtr(NativeUnknown* holder) {
+        return *((PD_BASE.IPdUnknown**)(holder));
     }
     
-    internal static unsafe int IsUnknownPtrNull(NativeCounter* holder) {
+    internal static unsafe int IsUnknownPtrNull(NativeUnknown* holder) {
         int result;
         if ((*((int*)(holder)) == 0)) {
             result = 1;
@@ -893,8 +882,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IDevice* GetDevicePtr(NativeDevice* holder) {
-        MPF.IDevice* result = *((MPF.IDevice**)(holder));
-        return result;
+        return *((MPF.IDevice**)(holder));
     }
     
     internal static unsafe NativeDevice* AssignDevicePtrHolder(NativeDevice* holder, NativeDevice* other) {
@@ -911,8 +899,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IDevice** GetDevicePtrAddress(NativeDevice* holder) {
-        MPF.IDevice** result = ((MPF.IDevice**)(holder));
-        return result;
+        return ((MPF.IDevice**)(holder));
     }
     
     internal static unsafe int IsDevicePtrNull(NativeDevice* holder) {
@@ -927,8 +914,7 @@ internal partial class Module1 {
     
     internal static unsafe NativeDevice* ResetDevicePtrHolder(NativeDevice* holder) {
         ReleaseDevicePtr(holder);
-        NativeDevice* result = holder;
-        return result;
+        return holder;
     }
     
     internal static unsafe NativePlugin* InitPluginPtrHolder(NativePlugin* holder, MPF.IPlugin* pointer, int addRef) {
@@ -946,8 +932,7 @@ internal partial class Module1 {
     
     internal static unsafe NativePlugin* AssignPluginPtr(NativePlugin* holder, MPF.IPlugin* _InterfacePtr) {
         AttachPluginPtr(holder, _InterfacePtr, 0);
-        NativePlugin* result = holder;
-        return result;
+        return holder;
     }
     
     internal static unsafe void DestroyPluginPtrHolder(NativePlugin* holder) {
@@ -968,18 +953,16 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IPlugin** GetPluginPtrAddress(NativePlugin* holder) {
-        MPF.IPlugin** result = ((MPF.IPlugin**)(holder));
-        return result;
+        return ((MPF.IPlugin**)(holder));
     }
     
     internal static unsafe NativePlugin* ResetPluginPtrHolder(NativePlugin* holder) {
         ReleasePluginPtr(holder);
-        NativePlugin* result = holder;
-        return result;
+        return holder;
     }
     
-    internal static unsafe NativeCounter* AssignUnknownPtrHolder(NativeCounter* holder, NativeCounter* other) {
-        NativeCounter* result;
+    internal static unsafe NativeUnknown* AssignUnknownPtrHolder(NativeUnknown* holder, NativeUnknown* other) {
+        NativeUnknown* result;
         if ((other == holder)) {
             result = holder;
         }
@@ -992,27 +975,23 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IDevice* GetDevicePtrValue(NativeDevice* holder) {
-        MPF.IDevice* result = *((MPF.IDevice**)(holder));
-        return result;
+        return *((MPF.IDevice**)(holder));
     }
 
     internal static unsafe MPF.IPlugin* GetPluginPtrValue(NativePlugin* holder) {
-        MPF.IPlugin* result = *((MPF.IPlugin**)(holder));
-        return result;
+        return *((MPF.IPlugin**)(holder));
     }
     
-    internal static unsafe PD_BASE.IPdUnknown* GetUnknownPtrValue(NativeCounter* holder) {
-        PD_BASE.IPdUnknown* result = *((PD_BASE.IPdUnknown**)(holder));
-        return result;
+    internal static unsafe PD_BASE.IPdUnknown* GetUnknownPtrValue(NativeUnknown* holder) {
+        return *((PD_BASE.IPdUnknown**)(holder));
     }
     
     internal static unsafe void* DestroyEventDataHandle(NativeEventData* holder, uint flags) {
         DestroyEventDataPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeEventData* InitEventDataPtrHolder(NativeEventData* holder, MPF.IEventData* pointer, int addRef) {
@@ -1033,8 +1012,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IEventData* GetEventDataPtr(NativeEventData* holder) {
-        MPF.IEventData* result = *((MPF.IEventData**)(holder));
-        return result;
+        return *((MPF.IEventData**)(holder));
     }
     
     internal static unsafe NativeEventData* AssignEventDataPtrHolder(NativeEventData* holder, NativeEventData* other) {
@@ -1051,8 +1029,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IEventData** GetEventDataPtrAddress(NativeEventData* holder) {
-        MPF.IEventData** result = ((MPF.IEventData**)(holder));
-        return result;
+        return ((MPF.IEventData**)(holder));
     }
 
     internal static unsafe int IsEventDataPtrNull(NativeEventData* holder) {
@@ -1067,31 +1044,27 @@ internal partial class Module1 {
     
     internal static unsafe NativeEventData* ResetEventDataPtrHolder(NativeEventData* holder) {
         ReleaseEventDataPtr(holder);
-        NativeEventData* result = holder;
-        return result;
+        return holder;
     }
     
     internal static unsafe MPF.IEventData* GetEventDataPtrValue(NativeEventData* holder) {
-        MPF.IEventData* result = *((MPF.IEventData**)(holder));
-        return result;
+        return *((MPF.IEventData**)(holder));
     }
     
-    internal static unsafe NativeCounter* AssignUnknownPtrFromRaw(NativeCounter* holder, PD_BASE.IPdUnknown* _InterfacePtr) {
+    internal static unsafe NativeUnknown* AssignUnknownPtrFromRaw(NativeUnknown* holder, PD_BASE.IPdUnknown* _InterfacePtr) {
         AttachUnknownPtr(holder, _InterfacePtr, 0);
-        NativeCounter* result = holder;
-        return result;
+        return holder;
     }
     
-    internal static unsafe void DestroyFactoryPtrHolder(NativeEventValue* holder) {
+    internal static unsafe void DestroyFactoryPtrHolder(NativeFactory* holder) {
         ReleaseFactoryPtr(holder);
     }
     
-    internal static unsafe MPF.IFactory* GetFactoryPtr(NativeEventValue* holder) {
-        MPF.IFactory* result = *((MPF.IFactory**)(holder));
-        return result;
+    internal static unsafe MPF.IFactory* GetFactoryPtr(NativeFactory* holder) {
+        return *((MPF.IFactory**)(holder));
     }
     
-    internal static unsafe int IsFactoryPtrNull(NativeEventValue* holder) {
+    internal static unsafe int IsFactoryPtrNull(NativeFactory* holder) {
         int result;
         if ((*((int*)(holder)) == 0)) {
             result = 1;
@@ -1115,19 +1088,17 @@ internal partial class Module1 {
     internal static unsafe void* DestroyMediaObjectHandle(NativeMedia* holder, uint flags) {
         DestroyMediaObjectPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
     
     internal static unsafe void* DestroyRendererHandle(NativeRenderer* holder, uint flags) {
         DestroyRendererPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeMedia* InitMediaObjectPtrHolder(NativeMedia* holder, MPF.IMediaObject* pointer, int addRef) {
@@ -1161,14 +1132,12 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IMediaObject** GetMediaObjectPtrAddress(NativeMedia* holder) {
-        MPF.IMediaObject** result = ((MPF.IMediaObject**)(holder));
-        return result;
+        return ((MPF.IMediaObject**)(holder));
     }
     
     internal static unsafe NativeMedia* ResetMediaObjectPtrHolder(NativeMedia* holder) {
         ReleaseMediaObjectPtr(holder);
-        NativeMedia* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeRenderer* InitRendererPtrHolder(NativeRenderer* holder, MPF_PLUGINS.IRenderer* pointer, int addRef) {
@@ -1202,33 +1171,28 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF_PLUGINS.IRenderer** GetRendererPtrAddress(NativeRenderer* holder) {
-        MPF_PLUGINS.IRenderer** result = ((MPF_PLUGINS.IRenderer**)(holder));
-        return result;
+        return ((MPF_PLUGINS.IRenderer**)(holder));
     }
     
     internal static unsafe NativeRenderer* ResetRendererPtrHolder(NativeRenderer* holder) {
         ReleaseRendererPtr(holder);
-        NativeRenderer* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF.IMediaObject* GetMediaObjectPtrValue(NativeMedia* holder) {
-        MPF.IMediaObject* result = *((MPF.IMediaObject**)(holder));
-        return result;
+        return *((MPF.IMediaObject**)(holder));
     }
 
     internal static unsafe MPF_PLUGINS.IRenderer* GetRendererPtrValue(NativeRenderer* holder) {
-        MPF_PLUGINS.IRenderer* result = *((MPF_PLUGINS.IRenderer**)(holder));
-        return result;
+        return *((MPF_PLUGINS.IRenderer**)(holder));
     }
     
     internal static unsafe void* DestroyFrameworkHandle(NativeFramework* holder, uint flags) {
         DestroyFrameworkPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeFramework* InitFrameworkPtrHolder(NativeFramework* holder, MPF.IFramework* pointer, int addRef) {
@@ -1249,8 +1213,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IFramework* GetFrameworkPtr(NativeFramework* holder) {
-        MPF.IFramework* result = *((MPF.IFramework**)(holder));
-        return result;
+        return *((MPF.IFramework**)(holder));
     }
     
     internal static unsafe NativeFramework* AssignFrameworkPtrHolder(NativeFramework* holder, NativeFramework* other) {
@@ -1267,8 +1230,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IFramework** GetFrameworkPtrAddress(NativeFramework* holder) {
-        MPF.IFramework** result = ((MPF.IFramework**)(holder));
-        return result;
+        return ((MPF.IFramework**)(holder));
     }
     
     internal static unsafe int IsFrameworkPtrNull(NativeFramework* holder) {
@@ -1283,35 +1245,32 @@ internal partial class Module1 {
     
     internal static unsafe NativeFramework* ResetFrameworkPtrHolder(NativeFramework* holder) {
         ReleaseFrameworkPtr(holder);
-        NativeFramework* result = holder;
-        return result;
+        return holder;
     }
 
-    internal static unsafe NativeEventValue* InitFactoryPtrHolder(NativeEventValue* holder, MPF.IFactory* pointer, int addRef) {
+    internal static unsafe NativeFactory* InitFactoryPtrHolder(NativeFactory* holder, MPF.IFactory* pointer, int addRef) {
         *((int*)(holder)) = 0;
         AttachFactoryPtr(holder, pointer, addRef);
         return holder;
     }
     
     [global::System.Runtime.CompilerServices.SpecialName()]
-    internal static unsafe NativeEventValue* CopyFactoryPtrHolder(NativeEventValue* holder, NativeEventValue* other) {
+    internal static unsafe NativeFactory* CopyFactoryPtrHolder(NativeFactory* holder, NativeFactory* other) {
         *((int*)(holder)) = 0;
         AssignFactoryPtrHolder(holder, other);
         return holder;
     }
 
-    internal static unsafe MPF.IFactory** GetFactoryPtrAddress(NativeEventValue* holder) {
-        MPF.IFactory** result = ((MPF.IFactory**)(holder));
-        return result;
+    internal static unsafe MPF.IFactory** GetFactoryPtrAddress(NativeFactory* holder) {
+        return ((MPF.IFactory**)(holder));
     }
     
     internal static unsafe MPF.IFramework* GetFrameworkPtrValue(NativeFramework* holder) {
-        MPF.IFramework* result = *((MPF.IFramework**)(holder));
-        return result;
+        return *((MPF.IFramework**)(holder));
     }
     
-    internal static unsafe NativeEventValue* AssignFactoryPtrHolder(NativeEventValue* holder, NativeEventValue* other) {
-        NativeEventValue* result;
+    internal static unsafe NativeFactory* AssignFactoryPtrHolder(NativeFactory* holder, NativeFactory* other) {
+        NativeFactory* result;
         if ((other == holder)) {
             result = holder;
         }
@@ -1323,18 +1282,16 @@ internal partial class Module1 {
         return result;
     }
 
-    internal static unsafe MPF.IFactory* GetFactoryPtrValue(NativeEventValue* holder) {
-        MPF.IFactory* result = *((MPF.IFactory**)(holder));
-        return result;
+    internal static unsafe MPF.IFactory* GetFactoryPtrValue(NativeFactory* holder) {
+        return *((MPF.IFactory**)(holder));
     }
     
     internal static unsafe void* DestroyLinkHandle(NativeLink* holder, uint flags) {
         DestroyLinkPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeLink* InitLinkPtrHolder(NativeLink* holder, MPF.ILink* pointer, int addRef) {
@@ -1352,8 +1309,7 @@ internal partial class Module1 {
     
     internal static unsafe NativeLink* AssignLinkPtr(NativeLink* holder, MPF.ILink* _InterfacePtr) {
         AttachLinkPtr(holder, _InterfacePtr, 0);
-        NativeLink* result = holder;
-        return result;
+        return holder;
     }
     
     internal static unsafe void DestroyLinkPtrHolder(NativeLink* holder) {
@@ -1361,8 +1317,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.ILink* GetLinkPtr(NativeLink* holder) {
-        MPF.ILink* result = *((MPF.ILink**)(holder));
-        return result;
+        return *((MPF.ILink**)(holder));
     }
     
     internal static unsafe NativeLink* AssignLinkPtrHolder(NativeLink* holder, NativeLink* other) {
@@ -1379,8 +1334,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.ILink** GetLinkPtrAddress(NativeLink* holder) {
-        MPF.ILink** result = ((MPF.ILink**)(holder));
-        return result;
+        return ((MPF.ILink**)(holder));
     }
     
     internal static unsafe int IsLinkPtrNull(NativeLink* holder) {
@@ -1395,22 +1349,19 @@ internal partial class Module1 {
     
     internal static unsafe NativeLink* ResetLinkPtrHolder(NativeLink* holder) {
         ReleaseLinkPtr(holder);
-        NativeLink* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF.ILink* GetLinkPtrValue(NativeLink* holder) {
-        MPF.ILink* result = *((MPF.ILink**)(holder));
-        return result;
+        return *((MPF.ILink**)(holder));
     }
     
     internal static unsafe void* DestroyMediaControlHandle(NativeMediaControl* holder, uint flags) {
         DestroyMediaControlPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeMediaControl* InitMediaControlPtrHolder(NativeMediaControl* holder, MPF.IMediaControl* pointer, int addRef) {
@@ -1431,8 +1382,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IMediaControl* GetMediaControlPtr(NativeMediaControl* holder) {
-        MPF.IMediaControl* result = *((MPF.IMediaControl**)(holder));
-        return result;
+        return *((MPF.IMediaControl**)(holder));
     }
     
     internal static unsafe NativeMediaControl* AssignMediaControlPtrHolder(NativeMediaControl* holder, NativeMediaControl* other) {
@@ -1449,8 +1399,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IMediaControl** GetMediaControlPtrAddress(NativeMediaControl* holder) {
-        MPF.IMediaControl** result = ((MPF.IMediaControl**)(holder));
-        return result;
+        return ((MPF.IMediaControl**)(holder));
     }
     
     internal static unsafe int IsMediaControlPtrNull(NativeMediaControl* holder) {
@@ -1465,31 +1414,27 @@ internal partial class Module1 {
     
     internal static unsafe NativeMediaControl* ResetMediaControlPtrHolder(NativeMediaControl* holder) {
         ReleaseMediaControlPtr(holder);
-        NativeMediaControl* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF.IMediaControl* GetMediaControlPtrValue(NativeMediaControl* holder) {
-        MPF.IMediaControl* result = *((MPF.IMediaControl**)(holder));
-        return result;
+        return *((MPF.IMediaControl**)(holder));
     }
     
     internal static unsafe void* DestroyMediaEventHandle(NativeMediaEvent* holder, uint flags) {
         DestroyMediaEventPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
     
     internal static unsafe void* DestroyMediaEventSinkHandle(NativeMediaEventSink* holder, uint flags) {
         DestroyMediaEventSinkPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeMediaEvent* InitMediaEventPtrHolder(NativeMediaEvent* holder, MPF.IMediaEvent* pointer, int addRef) {
@@ -1510,8 +1455,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IMediaEvent* GetMediaEventPtr(NativeMediaEvent* holder) {
-        MPF.IMediaEvent* result = *((MPF.IMediaEvent**)(holder));
-        return result;
+        return *((MPF.IMediaEvent**)(holder));
     }
     
     internal static unsafe NativeMediaEvent* AssignMediaEventPtrHolder(NativeMediaEvent* holder, NativeMediaEvent* other) {
@@ -1528,8 +1472,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IMediaEvent** GetMediaEventPtrAddress(NativeMediaEvent* holder) {
-        MPF.IMediaEvent** result = ((MPF.IMediaEvent**)(holder));
-        return result;
+        return ((MPF.IMediaEvent**)(holder));
     }
     
     internal static unsafe int IsMediaEventPtrNull(NativeMediaEvent* holder) {
@@ -1544,8 +1487,7 @@ internal partial class Module1 {
     
     internal static unsafe NativeMediaEvent* ResetMediaEventPtrHolder(NativeMediaEvent* holder) {
         ReleaseMediaEventPtr(holder);
-        NativeMediaEvent* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeMediaEventSink* InitMediaEventSinkPtrHolder(NativeMediaEventSink* holder, MPF.IMediaEventSink* pointer, int addRef) {
@@ -1579,30 +1521,25 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IMediaEventSink** GetMediaEventSinkPtrAddress(NativeMediaEventSink* holder) {
-        MPF.IMediaEventSink** result = ((MPF.IMediaEventSink**)(holder));
-        return result;
+        return ((MPF.IMediaEventSink**)(holder));
     }
     
     internal static unsafe NativeMediaEventSink* ResetMediaEventSinkPtrHolder(NativeMediaEventSink* holder) {
         ReleaseMediaEventSinkPtr(holder);
-        NativeMediaEventSink* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF.IMediaEvent* GetMediaEventPtrValue(NativeMediaEvent* holder) {
-        MPF.IMediaEvent* result = *((MPF.IMediaEvent**)(holder));
-        return result;
+        return *((MPF.IMediaEvent**)(holder));
     }
 
     internal static unsafe MPF.IMediaEventSink* GetMediaEventSinkPtrValue(NativeMediaEventSink* holder) {
-        MPF.IMediaEventSink* result = *((MPF.IMediaEventSink**)(holder));
-        return result;
+        return *((MPF.IMediaEventSink**)(holder));
     }
 
     internal static unsafe int IncrementSinkRefCount(Dranetia.Mpf.NativeMediaEventSink* sink) {
         *((int*)(((byte*)(sink)) + 8)) = (*((int*)(((byte*)(sink)) + 8)) + 1);
-        int result = *((int*)(((byte*)(sink)) + 8));
-        return result;
+        return *((int*)(((byte*)(sink)) + 8));
     }
     
     internal static unsafe void DispatchNativeMediaEvent(Dranetia.Mpf.NativeMediaEventSink* sink, MPF.EVENT evt, MPF.IEventData* pEventData, void* pAppData) {
@@ -1612,8 +1549,7 @@ internal partial class Module1 {
     
     internal static unsafe NativeMediaEventSink* AssignMediaEventSinkPtr(NativeMediaEventSink* holder, MPF.IMediaEventSink* _InterfacePtr) {
         AttachMediaEventSinkPtr(holder, _InterfacePtr, 0);
-        NativeMediaEventSink* result = holder;
-        return result;
+        return holder;
     }
     
     internal static unsafe msclr.SinkProxyHolder* InitSinkProxyHolder(msclr.SinkProxyHolder* holder, Dranetia.Mpf.MediaEventSinkProxy _ptr) {
@@ -1622,19 +1558,16 @@ internal partial class Module1 {
     }
     
     internal static unsafe msclr.SinkProxyHolder* AssignSinkProxyHolder(msclr.SinkProxyHolder* holder, Dranetia.Mpf.MediaEventSinkProxy _right) {
-        msclr.SinkProxyHolder* result = ReplaceSinkProxy(holder, _right);
-        return result;
+        return ReplaceSinkProxy(holder, _right);
     }
     
     internal static unsafe Dranetia.Mpf.MediaEventSinkProxy GetSinkProxy(msclr.SinkProxyHolder* holder) {
-        Dranetia.Mpf.MediaEventSinkProxy result = GetSinkProxyTarget(((SinkProxyHandle*)(holder)));
-        return result;
+        return GetSinkProxyTarget(((SinkProxyHandle*)(holder)));
     }
     
     internal static unsafe msclr.SinkProxyHolder* ReplaceSinkProxy(msclr.SinkProxyHolder* holder, Dranetia.Mpf.MediaEventSinkProxy _right) {
         SetSinkProxy(holder, _right);
-        msclr.SinkProxyHolder* result = holder;
-        return result;
+        return holder;
     }
     
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1649,8 +1582,8 @@ internal partial class Module1 {
         return result;
     }
     
-    internal static unsafe SinkProxyHandle* AllocateSinkProxyHandle(SinkProxyHandle* handle, Dranetia.Mpf.MediaEventSinkProxy t) {
-        global::System.IntPtr value = ((global::System.IntPtr)(global::System.Runtime.InteropServices.GCHandle.Alloc(t)));
+    internal static unsafe SinkProxyHandle* AllocateSinkProxyHandle(SinkProxyHandle* handle, Dranetia.Mpf.MediaEventSinkProxy proxy) {
+        global::System.IntPtr value = ((global::System.IntPtr)(global::System.Runtime.InteropServices.GCHandle.Alloc(proxy)));
         *((void**)(handle)) = value.ToPointer();
         return handle;
     }
@@ -1664,11 +1597,9 @@ internal partial class Module1 {
     }
     
     internal static unsafe Dranetia.Mpf.MediaEventSinkProxy GetSinkProxyTarget(SinkProxyHandle* handle) {
-        Dranetia.Mpf.MediaEventSinkProxy result;
         global::System.IntPtr ptr = new global::System.IntPtr(*((void**)(handle)));
         global::System.Runtime.InteropServices.GCHandle value = (global::System.Runtime.InteropServices.GCHandle)(ptr);
-        result = ((Dranetia.Mpf.MediaEventSinkProxy)(value.Target));
-        return result;
+        return ((Dranetia.Mpf.MediaEventSinkProxy)(value.Target));
     }
     
     internal static unsafe void SetSinkProxy(msclr.SinkProxyHolder* holder, Dranetia.Mpf.MediaEventSinkProxy _new_ptr) {
@@ -1684,39 +1615,34 @@ internal partial class Module1 {
     }
     
     [global::System.Diagnostics.DebuggerStepThrough()]
-    internal static unsafe SinkProxyHandle* SetSinkProxyTarget(SinkProxyHandle* handle, Dranetia.Mpf.MediaEventSinkProxy t) {
-        SinkProxyHandle* result;
+    internal static unsafe SinkProxyHandle* SetSinkProxyTarget(SinkProxyHandle* handle, Dranetia.Mpf.MediaEventSinkProxy proxy) {
         global::System.IntPtr ptr = new global::System.IntPtr(*((void**)(handle)));
         global::System.Runtime.InteropServices.GCHandle value = (global::System.Runtime.InteropServices.GCHandle)(ptr);
-        value.Target = t;
-        result = handle;
-        return result;
+        value.Target = proxy;
+        return handle;
     }
     
     internal static unsafe void* DestroyPipelineHandle(NativePipeline* holder, uint flags) {
         DestroyPipelinePtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
     
     internal static unsafe void* DestroyObjectParamsHandle(NativeObjectParams* holder, uint flags) {
         DestroyObjectParamsPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
     
     internal static unsafe MPF.IMediaObject* GetMediaObjectPtrFromHolder(NativeMedia* holder) {
-        MPF.IMediaObject* result = *((MPF.IMediaObject**)(holder));
-        return result;
+        return *((MPF.IMediaObject**)(holder));
     }
     
-    internal static unsafe int IsMediaObjectPtrNull2(NativeMedia* holder) {
+    internal static unsafe int IsMediaObjectPtrNull(NativeMedia* holder) {
         int result;
         if ((*((int*)(holder)) == 0)) {
             result = 1;
@@ -1757,20 +1683,17 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IPipeline** GetPipelinePtrAddress(NativePipeline* holder) {
-        MPF.IPipeline** result = ((MPF.IPipeline**)(holder));
-        return result;
+        return ((MPF.IPipeline**)(holder));
     }
     
     internal static unsafe NativePipeline* ResetPipelinePtrHolder(NativePipeline* holder) {
         ReleasePipelinePtr(holder);
-        NativePipeline* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeDevice* AssignDevicePtr(NativeDevice* holder, MPF.IDevice* _InterfacePtr) {
         AttachDevicePtr(holder, _InterfacePtr, 0);
-        NativeDevice* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeObjectParams* InitObjectParamsPtrHolder(NativeObjectParams* holder, MPF.IObjectParams* pointer, int addRef) {
@@ -1804,29 +1727,24 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.IObjectParams** GetObjectParamsPtrAddress(NativeObjectParams* holder) {
-        MPF.IObjectParams** result = ((MPF.IObjectParams**)(holder));
-        return result;
+        return ((MPF.IObjectParams**)(holder));
     }
     
     internal static unsafe NativeObjectParams* ResetObjectParamsPtrHolder(NativeObjectParams* holder) {
         ReleaseObjectParamsPtr(holder);
-        NativeObjectParams* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF.IPipeline* GetPipelinePtrValue(NativePipeline* holder) {
-        MPF.IPipeline* result = *((MPF.IPipeline**)(holder));
-        return result;
+        return *((MPF.IPipeline**)(holder));
     }
 
     internal static unsafe MPF.IObjectParams* GetObjectParamsPtrValue(NativeObjectParams* holder) {
-        MPF.IObjectParams* result = *((MPF.IObjectParams**)(holder));
-        return result;
+        return *((MPF.IObjectParams**)(holder));
     }
 
     internal static unsafe MPF.IObjectParams* GetObjectParamsPtr(NativeObjectParams* holder) {
-        MPF.IObjectParams* result = *((MPF.IObjectParams**)(holder));
-        return result;
+        return *((MPF.IObjectParams**)(holder));
     }
     
     internal static unsafe int IsObjectParamsPtrNull(NativeObjectParams* holder) {
@@ -1840,8 +1758,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe MPF.IPipeline* GetPipelinePtr(NativePipeline* holder) {
-        MPF.IPipeline* result = *((MPF.IPipeline**)(holder));
-        return result;
+        return *((MPF.IPipeline**)(holder));
     }
     
     internal static unsafe int IsPipelinePtrNull(NativePipeline* holder) {
@@ -1856,13 +1773,11 @@ internal partial class Module1 {
 
     internal static unsafe NativeMedia* AssignMediaObjectPtr(NativeMedia* holder, MPF.IMediaObject* _InterfacePtr) {
         AttachMediaObjectPtr(holder, _InterfacePtr, 0);
-        NativeMedia* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF.IPlugin* GetPluginPtr(NativePlugin* holder) {
-        MPF.IPlugin* result = *((MPF.IPlugin**)(holder));
-        return result;
+        return *((MPF.IPlugin**)(holder));
     }
     
     internal static unsafe int IsPluginPtrNull(NativePlugin* holder) {
@@ -1886,13 +1801,11 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF_PLUGINS.IQuartz* GetQuartzPtr(NativeQuartz* holder) {
-        MPF_PLUGINS.IQuartz* result = *((MPF_PLUGINS.IQuartz**)(holder));
-        return result;
+        return *((MPF_PLUGINS.IQuartz**)(holder));
     }
     
     internal static unsafe MPF_PLUGINS.IQuartz** GetQuartzPtrAddress(NativeQuartz* holder) {
-        MPF_PLUGINS.IQuartz** result = ((MPF_PLUGINS.IQuartz**)(holder));
-        return result;
+        return ((MPF_PLUGINS.IQuartz**)(holder));
     }
     
     internal static unsafe int IsQuartzPtrNull(NativeQuartz* holder) {
@@ -1906,8 +1819,7 @@ internal partial class Module1 {
     }
 
     internal static unsafe MPF_PLUGINS.IRenderer* GetRendererPtr(NativeRenderer* holder) {
-        MPF_PLUGINS.IRenderer* result = *((MPF_PLUGINS.IRenderer**)(holder));
-        return result;
+        return *((MPF_PLUGINS.IRenderer**)(holder));
     }
 
     internal static unsafe int IsRendererPtrNull(NativeRenderer* holder) {
@@ -1923,10 +1835,9 @@ internal partial class Module1 {
     internal static unsafe void* DestroySurfaceReaderHandle(NativeSurfaceReader* holder, uint flags) {
         DestroySurfaceReaderPtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeSurfaceReader* InitSurfaceReaderPtrHolder(NativeSurfaceReader* holder, MPF_PLUGINS_RENDERER_WPF.ISurfaceReader* pointer, int addRef) {
@@ -1947,8 +1858,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF_PLUGINS_RENDERER_WPF.ISurfaceReader* GetSurfaceReaderPtr(NativeSurfaceReader* holder) {
-        MPF_PLUGINS_RENDERER_WPF.ISurfaceReader* result = *((MPF_PLUGINS_RENDERER_WPF.ISurfaceReader**)(holder));
-        return result;
+        return *((MPF_PLUGINS_RENDERER_WPF.ISurfaceReader**)(holder));
     }
     
     internal static unsafe NativeSurfaceReader* AssignSurfaceReaderPtrHolder(NativeSurfaceReader* holder, NativeSurfaceReader* other) {
@@ -1965,8 +1875,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF_PLUGINS_RENDERER_WPF.ISurfaceReader** GetSurfaceReaderPtrAddress(NativeSurfaceReader* holder) {
-        MPF_PLUGINS_RENDERER_WPF.ISurfaceReader** result = ((MPF_PLUGINS_RENDERER_WPF.ISurfaceReader**)(holder));
-        return result;
+        return ((MPF_PLUGINS_RENDERER_WPF.ISurfaceReader**)(holder));
     }
     
     internal static unsafe int IsSurfaceReaderPtrNull(NativeSurfaceReader* holder) {
@@ -1981,22 +1890,19 @@ internal partial class Module1 {
     
     internal static unsafe NativeSurfaceReader* ResetSurfaceReaderPtrHolder(NativeSurfaceReader* holder) {
         ReleaseSurfaceReaderPtr(holder);
-        NativeSurfaceReader* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF_PLUGINS_RENDERER_WPF.ISurfaceReader* GetSurfaceReaderPtrValue(NativeSurfaceReader* holder) {
-        MPF_PLUGINS_RENDERER_WPF.ISurfaceReader* result = *((MPF_PLUGINS_RENDERER_WPF.ISurfaceReader**)(holder));
-        return result;
+        return *((MPF_PLUGINS_RENDERER_WPF.ISurfaceReader**)(holder));
     }
     
     internal static unsafe void* DestroyTemplateHandle(NativeTemplate* holder, uint flags) {
         DestroyTemplatePtrHolder(holder);
         if (((flags & 1) != 0)) {
-            delete(((void*)(holder)));
+            delete(holder);
         }
-        void* result = ((void*)(holder));
-        return result;
+        return holder;
     }
 
     internal static unsafe NativeTemplate* InitTemplatePtrHolder(NativeTemplate* holder, MPF.ITemplate* pointer, int addRef) {
@@ -2017,8 +1923,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.ITemplate* GetTemplatePtr(NativeTemplate* holder) {
-        MPF.ITemplate* result = *((MPF.ITemplate**)(holder));
-        return result;
+        return *((MPF.ITemplate**)(holder));
     }
     
     internal static unsafe NativeTemplate* AssignTemplatePtrHolder(NativeTemplate* holder, NativeTemplate* other) {
@@ -2035,8 +1940,7 @@ internal partial class Module1 {
     }
     
     internal static unsafe MPF.ITemplate** GetTemplatePtrAddress(NativeTemplate* holder) {
-        MPF.ITemplate** result = ((MPF.ITemplate**)(holder));
-        return result;
+        return ((MPF.ITemplate**)(holder));
     }
     
     internal static unsafe int IsTemplatePtrNull(NativeTemplate* holder) {
@@ -2051,18 +1955,15 @@ internal partial class Module1 {
     
     internal static unsafe NativeTemplate* ResetTemplatePtrHolder(NativeTemplate* holder) {
         ReleaseTemplatePtr(holder);
-        NativeTemplate* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe NativePipeline* AssignPipelinePtr(NativePipeline* holder, MPF.IPipeline* _InterfacePtr) {
         AttachPipelinePtr(holder, _InterfacePtr, 0);
-        NativePipeline* result = holder;
-        return result;
+        return holder;
     }
 
     internal static unsafe MPF.ITemplate* GetTemplatePtrValue(NativeTemplate* holder) {
-        MPF.ITemplate* result = *((MPF.ITemplate**)(holder));
-        return result;
+        return *((MPF.ITemplate**)(holder));
     }
 }

@@ -24,7 +24,7 @@ namespace Native
    {
       public static unsafe void CopyValue(NativeSlot* target, NativeSlot* source)
       {
-         Module1.AssignAzValue(target, source);
+         Module1.AssignSlotValue(target, source);
       }
    }
 
@@ -38,14 +38,14 @@ namespace Native
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeCounter
+internal struct NativeUnknown
 {
-   public static unsafe void CopyValue(NativeCounter* target, NativeCounter* source)
+   public static unsafe void CopyValue(NativeUnknown* target, NativeUnknown* source)
    {
       Module1.CopyUnknownPtrHolder(target, source);
    }
 
-   public static unsafe void DestroyValue(NativeCounter* value)
+   public static unsafe void DestroyValue(NativeUnknown* value)
    {
       Module1.DestroyUnknownPtrHolder(value);
    }
@@ -80,14 +80,14 @@ public struct NativePlugin
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 4)]
-internal struct NativeEventValue
+internal struct NativeFactory
 {
-   public static unsafe void CopyValue(NativeEventValue* target, NativeEventValue* source)
+   public static unsafe void CopyValue(NativeFactory* target, NativeFactory* source)
    {
       Module1.CopyFactoryPtrHolder(target, source);
    }
 
-   public static unsafe void DestroyValue(NativeEventValue* value)
+   public static unsafe void DestroyValue(NativeFactory* value)
    {
       Module1.DestroyFactoryPtrHolder(value);
    }
@@ -231,7 +231,7 @@ namespace msclr.interop
       {
          if (_ptr != null)
          {
-            Module1.FreeNativeArray((void*)_ptr);
+            Module1.FreeNativeArray(_ptr);
             _ptr = null;
          }
       }
@@ -316,7 +316,7 @@ namespace msclr.interop
       {
          if (toPtr != null)
          {
-            Module1.delete((void*)toPtr);
+            Module1.delete(toPtr);
             toPtr = null;
          }
       }
@@ -331,7 +331,7 @@ namespace msclr.interop
             }
             finally
             {
-               ((IDisposable)context).Dispose();
+               context.Dispose();
             }
          }
          else

@@ -43,7 +43,6 @@ namespace Dranetia.Mpf
         {
             string   errorInfo;
             string   errmsg;
-            string   result;
             string   nextErrorInfoFormat = "\nerror {0}: '{1}' in {2}: line {3}";
             // The array is reused for every record, and all four slots are overwritten each time.
             object[] nextErrorInfoArgs   = new object[4];
@@ -73,13 +72,12 @@ namespace Dranetia.Mpf
                 );
                 nextCause = Module1.AccessPdExceptionExtCausePtr(nextCause);
             }
-            result = string.Format(
+            return string.Format(
                 "{0}\n{1}\n{2}",
                 message,
                 errmsg,
                 errorInfo
             );
-            return result;
         }
 
         private static unsafe string ToManagedString(sbyte* text)

@@ -3,15 +3,8 @@
  * and raw event-data pointer to whichever sink is currently set, and disposal clears the sink so
  * later notifications are dropped.
  */
-#pragma warning disable 108
 using System;
-using System.IO.Compression;
 using System.Runtime.InteropServices;
-using System.Xml.Serialization;
-using Dranetia.Mpf;
-using System.Runtime.CompilerServices;
-#pragma warning restore 108
-#nullable disable
 
 namespace Dranetia.Mpf
 {
@@ -28,19 +21,16 @@ public class MediaEventSinkProxy : IDisposable
         _sink = sink;
     }
 
-    #nullable disable
     private void ClearSink()
     {
         Sink = null;
     }
 
-    #nullable disable
     public MediaEventSink Sink
     {
         get
         {
-            MediaEventSink result = _sink;
-            return result;
+            return _sink;
         }
         set
         {
@@ -52,23 +42,22 @@ public class MediaEventSinkProxy : IDisposable
     {
         // With no sink attached, the event is discarded; the pointer is passed through unchanged
         // and never read here.
-        if ((Sink != null))
+        if (Sink != null)
             Sink.Notify(e, eventData);
     }
 
-    protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
         // Only an explicit Dispose call clears the sink; a call with disposing false leaves it
         // attached.
-        if ((disposing == true))
+        if (disposing)
             ClearSink();
     }
 
-    #nullable disable
     public void Dispose()
     {
-        Dispose((bool)true);
-        System.GC.SuppressFinalize((object)this);
+        Dispose(true);
+        GC.SuppressFinalize(this);
     }
 }
 }

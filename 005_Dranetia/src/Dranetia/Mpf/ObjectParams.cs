@@ -25,18 +25,18 @@ namespace Dranetia.Mpf
             Release();
         }
 
-        protected override void Dispose(bool d)
+        protected override void Dispose(bool disposing)
         {
             try
             {
-                if (d)
+                if (disposing)
                     DisposeCore();
                 else
                     FinalizeCore();
             }
             finally
             {
-                base.Dispose(d);
+                base.Dispose(disposing);
             }
         }
     }

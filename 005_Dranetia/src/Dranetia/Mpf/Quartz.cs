@@ -18,16 +18,16 @@ namespace Dranetia.Mpf
             Release();
         }
 
-        protected override void Dispose(bool d)
+        protected override void Dispose(bool disposing)
         {
             try
             {
-                if (d)
+                if (disposing)
                     DisposeCore();
             }
             finally
             {
-                base.Dispose(d);
+                base.Dispose(disposing);
             }
         }
     }

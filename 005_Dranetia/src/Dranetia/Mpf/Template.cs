@@ -20,18 +20,18 @@ namespace Dranetia.Mpf
             Release();
         }
 
-        protected override void Dispose(bool e)
+        protected override void Dispose(bool disposing)
         {
             try
             {
-                if (e)
+                if (disposing)
                     DisposeCore();
                 else
                     FinalizeCore();
             }
             finally
             {
-                base.Dispose(e);
+                base.Dispose(disposing);
             }
         }
     }
