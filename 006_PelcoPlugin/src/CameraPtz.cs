@@ -72,20 +72,12 @@ namespace PelcoPlugin
 
         public bool StopMoving()
         {
-            bool success = false;
-
-            success = _ptzWrapper.StopContinuous();
-
-            return success;
+            return _ptzWrapper.StopContinuous();
         }
 
         public bool Zoom(int inOut)
         {
-            bool success = false;
-
-            success = _ptzWrapper.Zoom(inOut);
-
-            return success;
+            return _ptzWrapper.Zoom(inOut);
         }
 
 

@@ -67,8 +67,7 @@ namespace PelcoPlugin.UI.ViewModels
 			{
                 // The stored value is already whole, so converting it back to int does not change
                 // it.
-                XDocument gotoDoc = GotoPresetAction.GeneratePresetActionXml(System.Convert.ToInt32(PresetId));
-				return gotoDoc;
+                return GotoPresetAction.GeneratePresetActionXml(System.Convert.ToInt32(PresetId));
 			}
         }
 

@@ -1,9 +1,3 @@
-using PelcoPlugin.Models;
-using System.Threading;
-
-
-using Timer = System.Threading.Timer;
-
 namespace PelcoPlugin.StateMonitoring
 {
     /// <summary>
